@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ActionData
+{
+	public Card owner;
+	public Tile targetTile;
+}

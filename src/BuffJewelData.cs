@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BuffJewelData {
+	public string genId;
+	public int rate;
+}
