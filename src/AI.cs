@@ -55,7 +55,7 @@ public class AIMoveData
 
     public void Reset()
     {
-        state = State.None;
+        state = State.Wait;
         target = null;
         step = int.MaxValue;
     }
@@ -68,6 +68,7 @@ public class AIMoveData
     //移动目标
     public enum State
     {
+        Wait,
         None,//无法移动
         NoMove,//无须移动
         Escape,//逃离对方
@@ -87,7 +88,7 @@ public class AIAttackData
 
     public void Reset()
     {
-        state = State.None;
+        state = State.Wait;
         target = null;
         damage = 0;
     }
@@ -105,6 +106,7 @@ public class AIAttackData
     //进攻目标
     public enum State
     {
+        Wait,
         None,//无法攻击
         CantAttack,//攻击手段不足
         Normal,//一般攻击
@@ -131,7 +133,7 @@ public class AISkillData
 
     public void Reset()
     {
-        state = State.None;
+        state = State.Wait;
         target = null;
         skill = null;
         damage = 0;
@@ -149,6 +151,7 @@ public class AISkillData
     //进攻目标
     public enum State
     {
+        Wait,
         None,//无法攻击
         CantSkill,//法术成功率为0
         Normal//一般攻击

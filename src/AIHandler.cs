@@ -116,14 +116,14 @@ public class AIAttackChecker {
 			}
 			if(data.attackData.target == null) {
 				data.attackData.target = tile;
-				data.attackData.state = card.IsImprint() ? AIAttackData.State.Imprint : AIAttackData.State.Normal;
+				data.attackData.state = card.IsImprint() ? AIAttackData.State.ImprintNormal : AIAttackData.State.Normal;
 			}
 			var targetCard = tile.card;
 			if(targetCard.hp <= damage) {
 				// 可以擊殺
 				if(data.attackData.state != AIAttackData.State.Kill) {
 					data.attackData.target = tile;
-					data.attackData.state = card.IsImprint() ? AIAttackData.State.KillImprint : AIAttackData.State.Kill;
+					data.attackData.state = card.IsImprint() ? AIAttackData.State.ImprintKill : AIAttackData.State.Kill;
 					data.attackData.damage = targetCard.hp;
 					continue;
 				} else if(targetCard.hp > data.attackData.target.card.hp) {
@@ -173,7 +173,7 @@ public class AIMoveChecker {
 		}
 
 		data.moveData.target = GetMoveTile(card, battleController);
-		data.moveData.state = data.moveData.target == null ? AIMoveData.State.NoMove : AIMoveData.State.Normal;
+		data.moveData.state = data.moveData.target == null ? AIMoveData.State.NoMove : AIMoveData.State.CloseTo;
 		if(step > 0) {
 			data.moveData.step = step;
 		}

@@ -37,7 +37,7 @@ public class BattleSelectTargetHandler : BattleHandler
 			return false;
 		}
 
-		if (battleController.activeSkill.GetData().selectTile == Skill.SelectTile.No)
+		if (battleController.activeSkill.GetData().selectTile == SkillData.SelectTile.NO)
 		{
 			return true;
 		}

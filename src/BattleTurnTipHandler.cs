@@ -13,6 +13,8 @@ public class BattleTurnTipHandler : BattleHandler
 		battleController.targetTile = null;
 		battleController.activeSkill = null;
 		battleController.activeSkillData = null;
+		turnTip = BattleTurnTip.Create(battleController.GetActionPlayer().side, battleController.GetActionPlayer().ap);
+		turnTip.Closed.AddListener(OnTurnTipClosed);
     }
 
     void OnTurnTipClosed()

@@ -59,6 +59,21 @@ public class CardData : ConfigData
 		Basic,
 	}
 
+	public enum Camp
+	{
+		Witch,
+		Guild,
+		Neutral
+	}
+
+	public enum Faction
+	{
+		None,
+		Earth,
+		Fire,
+		Water
+	}
+
 	public const int IMPRINT_ATTACK_CRYSTAL = 10;
 
 	public ConfigWord name;

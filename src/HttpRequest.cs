@@ -2,7 +2,6 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
-using Debuger;
 
 /// <summary>
 /// 网络请求事件
@@ -41,16 +40,16 @@ public class HttpRequest
         {
             ProgressPanel.Hide();
         }
-        if(data.ContainKey(resCodeKey)) {
-            int resultCode = data[resCodeKey].ToInt();
+        if(JsonUtil.ContainKey(data, resCodeKey)) {
+            int resultCode = JsonUtil.ToInt(data[resCodeKey]);
             if (resultCode == 0) {
                 ResultEvent.Invoke(true, data[resDataKey]);
             } else {
-                Debuger.Debuger.LogError("Error code : "+resultCode);
+                Debuger.LogError("Error code : "+resultCode);
                 ResultEvent.Invoke(false, data[resDataKey]);
             }
         } else {
-            Debuger.Debuger.LogError("invilid data : " + data);
+            Debuger.LogError("invilid data : " + data);
             ResultEvent.Invoke(false, null);
         }
         ResultEvent.RemoveAllListeners();

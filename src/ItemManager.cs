@@ -334,9 +334,9 @@ public class ItemManager
             priceDict.Clear();
         }
 
-        foreach (KeyValuePair<string, JsonData> kvp in json.Inst_Object)
+        foreach (string key in json.Keys)
         {
-            priceDict.Add(kvp.Key, JsonUtil.ToInt(kvp.Value));
+            priceDict.Add(key, JsonUtil.ToInt(json[key]));
         }
     }
 

@@ -8,8 +8,7 @@ public class JsonUtil
 
 	public static bool ContainKey(JsonData data, string key)
 	{
-		if (data == null || data.Inst_Object == null) return false;
-		return data.Inst_Object.ContainsKey(key);
+		return data != null && data.IsObject && data.ContainsKey(key);
 	}
 
 	public static int ToInt(JsonData data)

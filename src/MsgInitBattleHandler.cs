@@ -69,7 +69,7 @@ public class MsgInitBattleHandler : MessageHandler
 
             // init player
             Hero hero;
-            if (sideCode == Player.Side.Foe)
+            if (sideCode == Player.Side.Self)
             {
                 // reverse my/opp data
                 hero = BattleUI.GetInstance().myHero;

@@ -4,14 +4,14 @@ namespace animUtility
 {
     public abstract class RootMotion
     {
-        public SimpleEvent OnStart;
-        public SimpleEvent OnUpdate;
+        public SimpleEvent OnStart = new SimpleEvent();
+        public SimpleEvent OnUpdate = new SimpleEvent();
 
-        public SimpleEvent OnStayMinSpeed;
-        public SimpleEvent OnStayMaxSpeed;
+        public SimpleEvent OnStayMinSpeed = new SimpleEvent();
+        public SimpleEvent OnStayMaxSpeed = new SimpleEvent();
 
-        public SimpleEvent OnReachMinSpeed;
-        public SimpleEvent OnReachMaxSpeed;
+        public SimpleEvent OnReachMinSpeed = new SimpleEvent();
+        public SimpleEvent OnReachMaxSpeed = new SimpleEvent();
 
         protected MotionStatus MotionStatus;
 

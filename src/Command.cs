@@ -1,0 +1,9 @@
+public enum Command
+{
+    InitBattle,
+    Move,
+    Flip,
+    Attack,
+    CancelTurn,
+    Skill,
+}

@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class UtilityTests
+{
+    public UtilityTests()
+    {
+        EngineHost.Reset();
+        GameTime.fixedDeltaTime = 0.02f;
+    }
+
+    [Fact]
+    public void FloatCalculatorFollowsItsCurveAndEndsAtDestination()
+    {
+        var calc = animUtility.AnimManager.CreateCalculator(1f, 0f, 10f, animUtility.Curve.QuadraticEaseOut);
+        float seen = -1;
+        calc.Setter.AddListener(v => seen = v);
+        Assert.True(calc.StartForward());
+        EngineHost.Step(25);
+        Assert.Equal(7.5f, calc.Value, 2);   // 10 * (1 - (1 - 0.5)^2)
+        EngineHost.Step(30);
+        Assert.Equal(10f, seen);
+        Assert.False(calc.IsPlaying);
+    }
+
+    [Fact]
+    public void CallUtilityDelayCallFiresAfterItsFrames()
+    {
+        int calls = 0;
+        callUtility.DelayCall.Call(3, () => calls++);
+        EngineHost.Step(2);
+        Assert.Equal(0, calls);
+        EngineHost.Step(1);
+        Assert.Equal(1, calls);
+    }
+
+    [Fact]
+    public void SyncItemFiresOnlyAfterItsInterval()
+    {
+        int calls = 0;
+        SyncManager.Add(SyncManager.SyncType.Chat, () => calls++, 0.09f);
+        EngineHost.Step(4);
+        Assert.Equal(0, calls);
+        EngineHost.Step(2);
+        Assert.Equal(1, calls);
+        SyncManager.Remove(SyncManager.SyncType.Chat);
+        EngineHost.Step(10);
+        Assert.Equal(1, calls);
+    }
+
+    [Fact]
+    public void PoolHandsBackRecycledObjectBeforeMakingANewOne()
+    {
+        const string path = "Prefabs/UtilityTests/Pooled";
+        GameObject first = GameObjectPool.Instantiate(path);
+        GameObjectPool.Recycle(first);
+        Assert.False(first.activeSelf);
+        Assert.Same(first, GameObjectPool.Instantiate(path));
+        Assert.True(first.activeSelf);
+        Assert.NotSame(first, GameObjectPool.Instantiate(path));
+        GameObjectPool.Recycle((GameObject)null);
+    }
+
+    [Fact]
+    public void ToastDeactivatesItselfAfterItsDuration()
+    {
+        EngineHost.AddToScene("MainCanvas: RectTransform, MainCanvas");
+        Toast toast = Toast.MakeText("hello");
+        Assert.Equal("hello", toast.txt.text);
+        EngineHost.Step(90);
+        Assert.True(toast.gameObject.activeSelf);
+        EngineHost.Step(20);
+        Assert.False(toast.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ProgressPanelGrowsItsDotsOnceASecond()
+    {
+        EngineHost.AddToScene("MainCanvas: RectTransform, MainCanvas");
+        Assert.Null(PopUpManager.AddPopUp<ProgressPanel>(""));
+        ProgressPanel.Show("Wait");
+        Text text = UnityEngine.Object.FindObjectOfType<ProgressPanel>().uiText;
+        EngineHost.Step(60);
+        Assert.Equal("Wait", text.text);
+        EngineHost.Step(50);
+        Assert.Equal("Wait.", text.text);
+        EngineHost.Step(50);
+        Assert.Equal("Wait..", text.text);
+    }
+
+    [Fact]
+    public void PlayerPrefsKeepValuesAcrossAReload()
+    {
+        string old = EngineHost.DataPath, dir = Path.Combine(Path.GetTempPath(), "utiltests-" + Guid.NewGuid());
+        EngineHost.DataPath = dir;
+        try
+        {
+            PlayerPrefsManager.Set("u", "i", 5);
+            PlayerPrefsManager.Set("u", "f", 1.5f);
+            PlayerPrefsManager.Set("u", "s", "abc");
+            PlayerPrefsManager.Set("u", "x", 2.5);          // a double is not kept
+            PlayerPrefs.Reload();
+            Assert.Equal(5, PlayerPrefsManager.GetInt("u", "i"));
+            Assert.Equal(1.5f, PlayerPrefsManager.GetFloat("u", "f"));
+            Assert.Equal("abc", PlayerPrefsManager.GetString("u", "s"));
+            Assert.False(PlayerPrefsManager.HasKey("u", "x"));
+        }
+        finally
+        {
+            EngineHost.DataPath = old;
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
+    public void JsonUtilReadsIntFromNumberOrString()
+    {
+        JsonData data = JsonMapper.ToObject("{\"n\":12,\"s\":\"34\",\"bad\":\"x\"}");
+        Assert.Equal(12, JsonUtil.ToInt(data, "n"));
+        Assert.Equal(34, JsonUtil.ToInt(data, "s"));
+        Assert.Equal(0, JsonUtil.ToInt(data, "bad"));
+        Assert.Equal(0, JsonUtil.ToInt(data, "missing"));
+        Assert.False(JsonUtil.ContainKey(JsonMapper.ToObject("[1]"), "n"));
+        Assert.False(JsonUtil.ContainKey(null, "n"));
+    }
+
+    [Fact]
+    public void DecryptionUndoesEncryption()
+    {
+        string secret = DecryptionUtil.Encryption("card 42");
+        Assert.NotEqual("card 42", secret);
+        Assert.Equal("card 42", DecryptionUtil.Decryption(secret));
+    }
+
+    [Fact]
+    public void NumberUtilFormats()
+    {
+        Assert.Equal("01:02:05", NumberUtil.getTimeString(3725));
+        Assert.Equal("-01:05", NumberUtil.getTimeString(-65, false));
+        Assert.Equal("1 234 007", NumberUtil.AddThousandSplit(1234007));
+        Assert.Equal("999", NumberUtil.AddThousandSplit(999));
+        Assert.Equal(1.23f, NumberUtil.Round(1.2345f, 2));
+    }
+
+    [Fact]
+    public void StringUtilSplitsAndParses()
+    {
+        Assert.Empty(StringUtil.SplitToInt("", '|'));
+        Assert.Empty(StringUtil.SplitToFloat(null, ','));
+        Assert.Empty(StringUtil.SplitToEnum<SyncManager.SyncType>("", ','));
+        Assert.Equal(new[] { 1, 0, 3 }, StringUtil.SplitToInt("1|x|3", '|'));
+        Assert.Equal(new[] { 0.5f, 2f }, StringUtil.SplitToFloat("0.5,2", ','));
+        Assert.Equal(0, StringUtil.ToInt("abc"));
+        Assert.Equal(0, StringUtil.ToInt(""));
+        Assert.Equal(0f, StringUtil.ToFloat("1,5x"));
+        Assert.Equal(1.5f, StringUtil.ToFloat("1.5"));
+        Assert.True(StringUtil.ToBool("1") && StringUtil.ToBool("True") && !StringUtil.ToBool(""));
+        Assert.True("".Empty() && StringUtil.Empty(null) && !"a".Empty());
+        Assert.Equal("1|2", StringUtil.Join(new[] { 1, 2 }, "|"));
+        Assert.Equal("007", StringUtil.FillZero(7, 3));
+    }
+}
