@@ -49,6 +49,17 @@ public static class Host
         MainUI mainUI = UnityEngine.Object.FindObjectOfType<GameController>().mainUI;
         UnityEngine.Object.Destroy(mainUI.mapPanel.gameObject);
         mainUI.mapPanel = (MapPanel)mainUI.viewStack.viewArr[MainNavTab.TabName.Battle.GetHashCode()];
+        // The bag's tab bar switches the bag's own views (the wiring finds the main UI's, above it), and the jewel view
+        // has one slot list per jewel sort (an array of components, which the wiring leaves empty).
+        BagPanel bag = mainUI.viewStack.transform.Find("Bag").GetComponent<BagPanel>();
+        bag.navTab.viewStack = bag.viewStack;
+        JewelView jewelView = bag.viewStack.transform.Find("Jewel").GetComponent<JewelView>();
+        jewelView.inlayListViews = new JewelInlayListView[3];
+        for (int i = 0; i < jewelView.inlayListViews.Length; i++)
+        {
+            jewelView.inlayListViews[i] = jewelView.transform.Find(((JewelData.Sort)i).ToString()).GetComponent<JewelInlayListView>();
+            jewelView.inlayListViews[i].sort = (JewelData.Sort)i;
+        }
         GameConfig config = UnityEngine.Object.FindObjectOfType<GameConfig>();
         config.m_SkipSplashScreen = skipSplash;
         config.m_SkipTutorial = skipTutorial;
@@ -133,6 +144,12 @@ public static class Host
                 Click(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
                 EngineHost.Step(1);
                 break;
+            case "show":
+                Show(w[1]);
+                break;
+            case "state":
+                State();
+                break;
             case "quit":
                 return false;
             default:
@@ -142,34 +159,68 @@ public static class Host
         return true;
     }
 
-    // stands for a button wired in the editor: calls Type.Method on the active object of that type
+    // stands for a button wired in the editor: calls Type.Method on the active object of that type (Type#N: the Nth
+    // active one, from 0, in the order they were made); a static method needs no object
     static void Click(string target, string arg)
     {
         int dot = target.LastIndexOf('.');
-        Type type = typeof(GameController).Assembly.GetType(target.Substring(0, dot));
-        UnityEngine.Object obj = type == null ? null : (UnityEngine.Object)typeof(UnityEngine.Object).GetMethod("FindObjectOfType", Type.EmptyTypes)
-            .MakeGenericMethod(type).Invoke(null, null);
-        if (obj == null)
-        {
-            Console.Error.WriteLine("host: no active " + target.Substring(0, dot));
-            return;
-        }
-        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+        string[] typeAndIndex = target.Substring(0, dot).Split('#');
+        Type type = typeof(GameController).Assembly.GetType(typeAndIndex[0]);
+        MethodInfo method = type?.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1));
         if (method == null)
         {
             Console.Error.WriteLine("host: no public method " + target + (arg == null ? "()" : "(arg)"));
             return;
         }
+        UnityEngine.Object[] active = Active(type);
+        int index = typeAndIndex.Length > 1 ? int.Parse(typeAndIndex[1]) : 0;
+        if (!method.IsStatic && index >= active.Length)
+        {
+            Console.Error.WriteLine("host: no active " + target.Substring(0, dot));
+            return;
+        }
         object[] values = arg == null ? new object[0] : new object[] { ToArg(arg, method.GetParameters()[0].ParameterType) };
         try
         {
-            method.Invoke(obj, values);
+            method.Invoke(method.IsStatic ? null : active[index], values);
         }
         catch (TargetInvocationException e)
         {
             Debug.LogException(e.InnerException);
         }
+    }
+
+    static UnityEngine.Object[] Active(Type type)
+    {
+        return (UnityEngine.Object[])typeof(UnityEngine.Object).GetMethod("FindObjectsOfType", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null);
+    }
+
+    // what the player sees of the active objects of a type: their labels' texts
+    static void Show(string typeName)
+    {
+        Type type = typeof(GameController).Assembly.GetType(typeName);
+        UnityEngine.Object[] active = type == null ? new UnityEngine.Object[0] : Active(type);
+        if (active.Length == 0) Console.WriteLine("host: no active " + typeName);
+        for (int i = 0; i < active.Length; i++)
+        {
+            IEnumerable<string> texts = type.GetFields().Where(f => f.FieldType == typeof(UnityEngine.UI.Text) && f.GetValue(active[i]) != null)
+                .Select(f => f.Name + " \"" + ((UnityEngine.UI.Text)f.GetValue(active[i])).text + "\"");
+            Console.WriteLine("host: " + typeName + "#" + i + " " + string.Join(", ", texts));
+        }
+    }
+
+    // the player's counts: coin, diamond, the bag's items and the jewels inlaid
+    static void State()
+    {
+        IEnumerable<string> items = Enum.GetValues(typeof(Item.ItemType)).Cast<Item.ItemType>()
+            .SelectMany(t => Session.itemManager.GetItemList(t)).Select(i => i.itemType + ":" + i.itemId + "x" + i.num);
+        JewelManager jewels = ConfigHelper.GetManager<JewelManager>();
+        IEnumerable<string> inlays = Enum.GetValues(typeof(JewelData.Sort)).Cast<JewelData.Sort>()
+            .SelectMany(sort => Enumerable.Range(0, 3).Select(p => jewels.GetInlayDataByPos(sort, p))).Where(d => d != null)
+            .Select(d => d.GetPosKey() + "=" + Session.itemManager.GetItem(d.itemId)?.itemId);
+        Console.WriteLine("host: coin " + Session.myUserData.coin + ", diamond " + Session.myUserData.diamond
+            + ", items " + string.Join(" ", items) + ", inlays " + string.Join(" ", inlays));
     }
 
     static float F(string s)

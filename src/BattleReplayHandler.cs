@@ -12,6 +12,11 @@ public class BattleReplayHandler : BattleHandler
 	public override void Begin(BattleController battleController)
 	{
 		this.battleController = battleController;
+		if (battleController.IsBattleReady() && battleController.GetActionPlayer().ap == 0)
+		{
+			battleController.SwitchTurn();
+			return;
+		}
 		message = battleController.GetReplayManager().FetchMessage();
 		if (message == null)
 		{

@@ -69,6 +69,17 @@ public class JewelView : View {
 		Reload ();
 	}
 
+	public void OnSellClick() {
+		Item item = jewelInfo.item;
+		ItemRequest.Sell (item.id, item.GetJewelData ().level).ResultEvent.AddListener (delegate(bool success, LitJson.JsonData json) {
+			if (success) {
+				Session.myUserData.coin = JsonUtil.ToInt (json, "coin");
+				Session.itemManager.SetItem (json ["item"]);
+				Reload ();
+			}
+		});
+	}
+
 	private int GetFreeNum(Item item) {
 		List<JewelInlayData> jList = item.GetInlayDataList ();
 		return jList != null ? item.num - jList.Count : item.num;

@@ -1,4 +1,4 @@
-// Stands in for Unity's Animator: plays no clip; a played state's animation events (Resources/Animations.txt) are sent on the next frame.
+// Stands in for Unity's Animator: plays no clip; a played state's animation events (Resources/Animations.txt) are sent once its clip would have ended (ClipFrames later).
 using System.Collections.Generic;
 using System.IO;
 
@@ -26,6 +26,9 @@ namespace UnityEngine
             internal int frame;
         }
 
+        // Frames a clip lasts: long enough for the game's messages to be dealt meanwhile, as in the real clips.
+        const int ClipFrames = 10;
+
         static readonly List<Pending> pending = new List<Pending>();
         static Dictionary<string, string[]> table;
         string state;
@@ -41,7 +44,7 @@ namespace UnityEngine
             state = stateName;
             time = 0f;
             pending.RemoveAll(p => p.animator == this);
-            pending.Add(new Pending { animator = this, state = stateName, frame = Runtime.frame + 1 });
+            pending.Add(new Pending { animator = this, state = stateName, frame = Runtime.frame + ClipFrames });
         }
 
         // Hash 0 restarts the current state.

@@ -390,7 +390,8 @@ namespace UnityEngine
                     if (!Serialized(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) != null) continue;
                     Type ft = f.FieldType;
                     object fill = null;
-                    if (typeof(Component).IsAssignableFrom(ft)) fill = WireComponent(g, f.Name, ft, depth);
+                    if (ft == typeof(string)) fill = "";
+                    else if (typeof(Component).IsAssignableFrom(ft)) fill = WireComponent(g, f.Name, ft, depth);
                     else if (ft == typeof(GameObject)) fill = (Named(g, f.Name) ?? NewChild(g, f.Name)).gameObject;
                     else if (typeof(Object).IsAssignableFrom(ft)) fill = Placeholder(ft, f.Name);
                     else if (ft.IsArray)
