@@ -19,6 +19,7 @@ public class BattleResultPanel : Panel
     private bool closeClicked;
     private List<RewardData> rewardList;
 
+    [HideInInspector]
     public ChestOpenPanel chestOpenPanel;
 
 

@@ -38,6 +38,7 @@ public class Buff {
 	public int[] GetIntArr() {
 		var effectArr = StringUtil.SplitToInt(param, '|');
 		var extraArr = StringUtil.SplitToInt(extra, '|');
+		System.Array.Resize(ref effectArr, Mathf.Max(effectArr.Length, extraArr.Length));
 		for(var i = 0; i < extraArr.Length; i++) {
 			effectArr[i] += extraArr[i];
 		}

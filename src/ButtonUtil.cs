@@ -122,9 +122,9 @@ public class ButtonUtil
         Image[] images = btn.GetComponentsInChildren<Image>();
         foreach (Image image in images)
         {
-            color = img.color;
+            color = image.color;
             color.a = alpha;
-            img.color = color;
+            image.color = color;
         }
 
         Text[] texts = btn.GetComponentsInChildren<Text>();

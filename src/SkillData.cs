@@ -16,6 +16,7 @@ public class SkillData : ConfigData
         Crystal,        // 增添魔力
         MoreAction,     // 增添AP
         Attack,         // 攻击对方卡片
+        Flip,           // 翻开背面的卡片
     }
 
     public const string SELECT_CRYSTAL = "X";

@@ -41,6 +41,11 @@ public class SkillManager : ConfigManager
             Player.Side oppSide = battleController.GetOppPlayer(owner.side).side;
             tileList = battleController.GetGridMap().GetTileListBySide(oppSide);
         }
+        else if (skill.GetData().sort == SkillData.Sort.Flip)
+        {
+            // face-down cards of any side
+            tileList = battleController.GetGridMap().GetReverseCardTileList();
+        }
         else
         {
             // Crystal, MoreAction: the caster itself; its buff gens send the gain to a hero

@@ -53,7 +53,7 @@ public class ConfigTests
             Assert.All(level.GetNeutralList(), c => Assert.Equal(CardData.Camp.Neutral, cards.GetData(c).camp));
         }
         MapLevel first = levels.GetData(1);
-        Assert.Equal(new List<string> { "card301", "card302", "card303" }, first.GetNeutralList());
+        Assert.Equal(new List<string> { "card301", "card302", "card303", "card304", "card305" }, first.GetNeutralList());
         Assert.Equal(3, first.GetHpLimit());
         Assert.Equal(0, levels.GetData(2).GetHpLimit());
 

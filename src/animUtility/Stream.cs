@@ -7,7 +7,7 @@ namespace animUtility
 {
     public class Stream : UpdateInterface
     {
-        public LoopData LoopData;
+        public LoopData LoopData = new LoopData(0, LoopStyle.Repeat);
 
         protected Direction Direction;
         protected PauseStyle PauseStyle;
@@ -79,11 +79,8 @@ namespace animUtility
             {
                 if (pauseStyle == PauseStyle.AtOnce)
                     AnimManager.RemoveForwardStream(this);
-                else
-                {
-                    PauseStyle = pauseStyle;
-                    PauseDirection = Direction.Forward;
-                }
+                PauseStyle = pauseStyle;
+                PauseDirection = Direction.Forward;
 
                 return true;
             }
@@ -91,11 +88,8 @@ namespace animUtility
             {
                 if (pauseStyle == PauseStyle.AtOnce)
                     AnimManager.RemoveBackwardStream(this);
-                else
-                {
-                    PauseStyle = pauseStyle;
-                    PauseDirection = Direction.Backward;
-                }
+                PauseStyle = pauseStyle;
+                PauseDirection = Direction.Backward;
 
                 return true;
             }
@@ -119,6 +113,8 @@ namespace animUtility
 
                     if (isFinish)
                         SetForwardLoop();
+                    else
+                        AnimManager.AddForwardStream(this);
                 }
 
                 PauseStyle = PauseStyle.None;
@@ -135,6 +131,8 @@ namespace animUtility
 
                     if (isFinish)
                         SetBackwardLoop();
+                    else
+                        AnimManager.AddBackwardStream(this);
                 }
 
                 PauseStyle = PauseStyle.None;
@@ -302,6 +300,7 @@ namespace animUtility
         {
             var updateInterface = UpdateInterfaces[index];
             var startSuccess = StartForwardInterface(time, updateInterface);
+            RemoveForwardInterface(updateInterface);
             currentUpdateInterface = UpdateInterfaces[index];
 
             OnStartStepForward.Invoke();
@@ -336,6 +335,8 @@ namespace animUtility
 
                 if (PauseStyle == PauseStyle.None)
                     hasNext = StartNextForward();
+                else
+                    return AnimManager.RemoveForwardStream(this);
             }
 
             if (hasNext)
@@ -428,6 +429,7 @@ namespace animUtility
         {
             var updateInterface = UpdateInterfaces[index];
             var startSuccess = StartBackwardInterface(time, updateInterface);
+            RemoveBackwardInterface(updateInterface);
             currentUpdateInterface = UpdateInterfaces[index];
 
             OnStartStepBackward.Invoke();
@@ -462,6 +464,8 @@ namespace animUtility
 
                 if (PauseStyle == PauseStyle.None)
                     hasNext = StartPreviousBackward();
+                else
+                    return AnimManager.RemoveBackwardStream(this);
             }
 
             if (hasNext)

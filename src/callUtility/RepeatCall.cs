@@ -138,43 +138,46 @@ namespace callUtility
                     yield break;
                 }
 
-                yield return null;
-
-                if (repeatCallData.RepeatFramer > -1)
+                while (true)
                 {
-                    while (repeatCallData.RepeatFramer > 0)
-                    {
-                        repeatCallData.RepeatFramer--;
-                        yield return null;
-                    }
+                    yield return null;
 
-                    repeatCallData.RepeatFramer = repeatCallData.RepeatFrame;
-                    if (InvokeRepeatCall(repeatCallData))
+                    if (repeatCallData.RepeatFramer > -1)
                     {
-                        if (repeatCallData.OnFinish != null)
-                            repeatCallData.OnFinish.Invoke();
-                        yield break;
-                    }
-                }
-                else if (repeatCallData.RepeatTimer > -1)
-                {
-                    while (repeatCallData.RepeatTimer > 0)
-                    {
-                        repeatCallData.RepeatTimer -= DeltaTime;
-                        yield return null;
-                    }
+                        while (repeatCallData.RepeatFramer > 0)
+                        {
+                            repeatCallData.RepeatFramer--;
+                            yield return null;
+                        }
 
-                    repeatCallData.RepeatTimer = repeatCallData.RepeatTime;
-                    if (InvokeRepeatCall(repeatCallData))
-                    {
-                        if (repeatCallData.OnFinish != null)
-                            repeatCallData.OnFinish.Invoke();
-                        yield break;
+                        repeatCallData.RepeatFramer = repeatCallData.RepeatFrame;
+                        if (InvokeRepeatCall(repeatCallData))
+                        {
+                            if (repeatCallData.OnFinish != null)
+                                repeatCallData.OnFinish.Invoke();
+                            yield break;
+                        }
                     }
-                }
-                else
-                {
-                    throw new Exception();
+                    else if (repeatCallData.RepeatTimer > -1)
+                    {
+                        while (repeatCallData.RepeatTimer > 0)
+                        {
+                            repeatCallData.RepeatTimer -= DeltaTime;
+                            yield return null;
+                        }
+
+                        repeatCallData.RepeatTimer = repeatCallData.RepeatTime;
+                        if (InvokeRepeatCall(repeatCallData))
+                        {
+                            if (repeatCallData.OnFinish != null)
+                                repeatCallData.OnFinish.Invoke();
+                            yield break;
+                        }
+                    }
+                    else
+                    {
+                        throw new Exception();
+                    }
                 }
             }
         }

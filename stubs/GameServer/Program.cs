@@ -41,13 +41,14 @@ public static class GameServer
     static World world = new World();
     static string stateFile;
     static List<string> seedCards = new List<string>(), seedJewels = new List<string>();
+    static Dictionary<string, string> jewelLevels = new Dictionary<string, string>();
     static string seedWitch = "";
     static Dictionary<long, int> battles = new Dictionary<long, int>();
     static long nextBattle = 1;
 
     // GameServer PORT [STATE_FILE] [CONFIG_DIR]: the state file keeps the users between starts; the game's
     // config XML gives a new user's witch (the first of witch_config), starting fragments (the first three basic cards)
-    // and jewels (the first two available), and the jewel offers' prices (shop_config's extra and price).
+    // and jewels (the first two available), the jewels' levels (their sell price) and the jewel offers' prices (shop_config's extra and price).
     public static void Main(string[] args)
     {
         stateFile = args.Length > 1 ? args[1] : null;
@@ -79,6 +80,7 @@ public static class GameServer
         IEnumerable<XElement> Items(string name) =>
             File.Exists(Path.Combine(dir, name)) ? XDocument.Load(Path.Combine(dir, name)).Root.Elements() : Enumerable.Empty<XElement>();
         seedCards = Items("card_config.xml").Where(e => (string)e.Attribute("sort") == "1").Select(e => (string)e.Attribute("id")).Take(3).ToList();
+        jewelLevels = Items("jewel_config.xml").ToDictionary(e => (string)e.Attribute("id"), e => (string)e.Attribute("level"));
         seedJewels = Items("jewel_config.xml").Where(e => (string)e.Attribute("available") == "1").Select(e => (string)e.Attribute("id")).Take(2).ToList();
         seedWitch = Items("witch_config.xml").Select(e => (string)e.Attribute("id")).FirstOrDefault() ?? "";
         foreach (XElement e in Items("shop_config.xml").Where(e => e.Attribute("extra") != null)) JewelCost[(string)e.Attribute("extra")] = (int)e.Attribute("price");
@@ -140,7 +142,7 @@ public static class GameServer
                 battles.Remove(battleId);
                 if (route.EndsWith("lose")) return Ok(d);
                 u.coin += 100;
-                u.exp += 50;
+                u.exp += 100;
                 int mapId = Int(f["map_id"]);
                 if (!u.passed.Contains(mapId)) u.passed.Add(mapId);
                 JsonData rows = Arr(Enumerable.Empty<JsonData>());
@@ -155,7 +157,7 @@ public static class GameServer
                 if (u == null) return Fail(NoUser, "no such user");
                 Row sold = u.items.Find(r => r.id == Int(f["item_id"]));
                 if (sold == null) return Fail(NotFound, "no such item");
-                string priceKey = sold.type == Jewel ? "jewel" + Int(f["level"]) : sold.type == Card ? "card" : "fragment";
+                string priceKey = sold.type == Jewel ? "jewel" + (jewelLevels.TryGetValue(sold.item_id, out string level) ? level : f["level"]) : sold.type == Card ? "card" : "fragment";
                 Price.TryGetValue(priceKey, out int price);
                 sold.num--;
                 u.coin += price;

@@ -19,11 +19,11 @@ namespace UnityEngine
 
 namespace UnityEngine.Analytics
 {
-    // No analytics service here: events are dropped.
+    // No analytics service here: each event is logged as one line.
     public static class Analytics
     {
-        public static void CustomEvent(string customEventName) { }
-        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) { }
+        public static void CustomEvent(string customEventName) { CustomEvent(customEventName, new Dictionary<string, object>()); }
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) { Debug.Log("Analytics " + customEventName + " " + string.Join(" ", eventData)); }
     }
 }
 

@@ -29,7 +29,9 @@ namespace UnityEngine.UI
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+        private static Material s_DefaultMaterial;
+        // As in Unity, a graphic without its own material uses the shared default one.
+        public virtual Material material { get { return m_Material != null ? m_Material : s_DefaultMaterial ?? (s_DefaultMaterial = new Material()); } set { m_Material = value; } }
         public virtual Texture mainTexture { get { return null; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Conversations in the ConversationPanel, and the first-time tutorial walking its handlers through a real battle.
+public class TutorialTests : IClassFixture<GameServerProcess>, IDisposable
+{
+    readonly string data = Path.Combine(Path.GetTempPath(), "tutorialtests-" + Guid.NewGuid());
+
+    public TutorialTests(GameServerProcess server)
+    {
+        EngineHost.Reset();
+        EngineHost.DataPath = data;
+        PlayerPrefs.Reload();
+        HttpRequest.urlAddress = server.Url;
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        PlayerPrefs.Reload();
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+    }
+
+    [Fact]
+    public void ConversationTypesEachTalkGoesOnByClicksAndCallsBackAtTheEnd()
+    {
+        EngineHost.AddToScene("MainCanvas: MainCanvas, RectTransform");
+        int calls = 0;
+        ConversationManager.CheckOpportune(ConversationData.Opportune.MapLevelWin, "2", () => calls++);
+        Assert.Equal(1, calls);   // no talk for that level: straight on
+        ConversationManager.CheckOpportune(ConversationData.Opportune.Tutorial, "1", () => calls++);
+        ConversationPanel panel = ConversationPanel.currentPanel;
+        Assert.Equal("艾琳", panel.rightNameTxt.text);
+        Assert.Equal(ConversationChar.State.In, panel.leftChar.state);
+        Assert.NotNull(panel.leftChar.GetComponentInChildren<WitchChar>());
+        EngineHost.Step(6);
+        Assert.Equal("这里", panel.contentTxt.text);
+        panel.OnClick();
+        Assert.Equal("这里就是黑猫公会的地盘吗？", panel.contentTxt.text);
+        panel.OnClick();
+        Assert.Equal("莉莉丝", panel.leftNameTxt.text);
+        Assert.Equal(ConversationChar.State.Shake, panel.leftChar.state);
+        Assert.Equal("", panel.contentTxt.text);
+        EngineHost.Step(100);
+        panel.OnClick();
+        panel.OnClick();
+        Assert.Equal(1, calls);
+        panel.OnClick();
+        Assert.Equal(2, calls);
+        Assert.False(panel.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void NewPlayersTutorialWalksEveryStateAndLeavesTheBattleGoingOn()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Host/Scene.txt"))) dir = Path.GetDirectoryName(dir);
+        string scene = string.Join("\n", File.ReadAllLines(Path.Combine(dir, "Host/Scene.txt")).Where(l => l.Trim() != "" && !l.StartsWith("#")));
+        foreach (string root in scene.Replace("\n ", "\u0001").Split('\n')) EngineHost.AddToScene(root.Replace("\u0001", "\n "));
+        GameController game = UnityEngine.Object.FindObjectOfType<GameController>();
+        UnityEngine.Object.Destroy(game.mainUI.mapPanel.gameObject);
+        game.mainUI.mapPanel = (MapPanel)game.mainUI.viewStack.viewArr[(int)MainNavTab.TabName.Battle];
+        GameServerProcess.StepUntil(() => game.state == GameController.State.MainUI);
+        TutorialManager tutorial = game.GetComponent<TutorialManager>();
+        BattleController battle = game.GetBattleController();
+        game.mainUI.mapPanel.StartLevel(1);
+
+        // clicks through each talk and tip; the tips' fingers make the flips and open the card's info
+        List<TutorialManager.State> seen = new List<TutorialManager.State>();
+        GameServerProcess.Log(() =>
+        {
+            for (int i = 0; i < 3000 && (seen.Count == 0 || seen.Last() != TutorialManager.State.GuildHit); i++)
+            {
+                if (seen.Count == 0 || seen.Last() != tutorial.state) seen.Add(tutorial.state);
+                ConversationPanel talk = UnityEngine.Object.FindObjectOfType<ConversationPanel>();
+                TutorialTip tip = UnityEngine.Object.FindObjectOfType<TutorialTip>();
+                if (talk != null) talk.Skip();
+                else if (tip != null && tip.transform.parent != null) tip.OnFingerClick();
+                EngineHost.Step(1);
+                System.Threading.Thread.Sleep(1);
+            }
+        });
+        Assert.Equal(Enum.GetValues(typeof(TutorialManager.State)), seen.ToArray());
+        Assert.True(BattleCardInfoPanel.currentPanel.gameObject.activeSelf);
+        Assert.False(BattleCanvas.GetInstance().pauseBtn.gameObject.activeSelf);
+
+        // the guild is hit when one of its imprints dies: the last tip, and the tutorial is gone
+        Card imprint = battle.GetPlayer(Player.Side.Enemy).cardList.First(c => c.IsImprint());
+        GameServerProcess.Log(() => { imprint.hp = 0; EngineHost.Step(100); });
+        TutorialTip last = UnityEngine.Object.FindObjectOfType<TutorialTip>();
+        Assert.Equal("消灭公会的密印卡，公会的生命就会减少，降到0你就赢了！", last.contentTxt.text);
+        last.OnClick();
+        EngineHost.Step(1);
+        Assert.Null(game.GetComponent<TutorialManager>());
+        Assert.True(BattleCanvas.GetInstance().pauseBtn.gameObject.activeSelf);
+        Assert.Equal(GameController.State.Battle, game.state);
+    }
+}
