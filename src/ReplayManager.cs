@@ -30,6 +30,7 @@ public class ReplayManager
             Debuger.Log("Replay end");
             return null;
         }
+        Debuger.Log("Replay msg[" + messageList[fetchIndex].cmd + "] at +" + (messageList[fetchIndex].time - messageList[0].time) + " s");
         return messageList[fetchIndex++];
     }
 

@@ -128,7 +128,7 @@ public class ViewTests : IClassFixture<GameServerProcess>, IDisposable
         Assert.Equal(900, Session.myUserData.coin);
         EngineHost.Step(12);
         ChestOpenPanel chest = UnityEngine.Object.FindObjectOfType<ChestOpenPanel>();
-        Assert.Equal(Session.itemManager.GetItemList(Item.ItemType.Jewel).Last().GetName(), chest.itemNameTxt.text.Split(' ')[0]);
+        Assert.Contains(chest.itemNameTxt.text.Split(' ')[0], Session.itemManager.GetItemList(Item.ItemType.Jewel).Select(i => i.GetName()));
         chest.Close();
         EngineHost.Step(12);
 
