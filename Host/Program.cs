@@ -40,26 +40,7 @@ public static class Host
         EngineHost.DataPath = data;
         if (seed.HasValue) EngineHost.Seed(seed.Value);
 
-        foreach (string root in SceneRoots(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Scene.txt"))))
-        {
-            EngineHost.AddToScene(root);
-        }
-        // The scene's one reference that placeholder wiring cannot make (it is not a child named after the field):
-        // the main UI's map panel is the Battle view of its ViewStack. The placeholder made for it goes.
-        MainUI mainUI = UnityEngine.Object.FindObjectOfType<GameController>().mainUI;
-        UnityEngine.Object.Destroy(mainUI.mapPanel.gameObject);
-        mainUI.mapPanel = (MapPanel)mainUI.viewStack.viewArr[MainNavTab.TabName.Battle.GetHashCode()];
-        // The bag's tab bar switches the bag's own views (the wiring finds the main UI's, above it), and the jewel view
-        // has one slot list per jewel sort (an array of components, which the wiring leaves empty).
-        BagPanel bag = mainUI.viewStack.transform.Find("Bag").GetComponent<BagPanel>();
-        bag.navTab.viewStack = bag.viewStack;
-        JewelView jewelView = bag.viewStack.transform.Find("Jewel").GetComponent<JewelView>();
-        jewelView.inlayListViews = new JewelInlayListView[3];
-        for (int i = 0; i < jewelView.inlayListViews.Length; i++)
-        {
-            jewelView.inlayListViews[i] = jewelView.transform.Find(((JewelData.Sort)i).ToString()).GetComponent<JewelInlayListView>();
-            jewelView.inlayListViews[i].sort = (JewelData.Sort)i;
-        }
+        LoadScene();
         GameConfig config = UnityEngine.Object.FindObjectOfType<GameConfig>();
         config.m_SkipSplashScreen = skipSplash;
         config.m_SkipTutorial = skipTutorial;
@@ -91,8 +72,34 @@ public static class Host
         return 2;
     }
 
+    // the main scene: its root objects (Scene.txt beside the program), then the references that placeholder wiring cannot make
+    public static GameController LoadScene()
+    {
+        foreach (string root in SceneRoots(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Scene.txt"))))
+        {
+            EngineHost.AddToScene(root);
+        }
+        // The scene's one reference that placeholder wiring cannot make (it is not a child named after the field):
+        // the main UI's map panel is the Battle view of its ViewStack. The placeholder made for it goes.
+        MainUI mainUI = UnityEngine.Object.FindObjectOfType<GameController>().mainUI;
+        UnityEngine.Object.Destroy(mainUI.mapPanel.gameObject);
+        mainUI.mapPanel = (MapPanel)mainUI.viewStack.viewArr[MainNavTab.TabName.Battle.GetHashCode()];
+        // The bag's tab bar switches the bag's own views (the wiring finds the main UI's, above it), and the jewel view
+        // has one slot list per jewel sort (an array of components, which the wiring leaves empty).
+        BagPanel bag = mainUI.viewStack.transform.Find("Bag").GetComponent<BagPanel>();
+        bag.navTab.viewStack = bag.viewStack;
+        JewelView jewelView = bag.viewStack.transform.Find("Jewel").GetComponent<JewelView>();
+        jewelView.inlayListViews = new JewelInlayListView[3];
+        for (int i = 0; i < jewelView.inlayListViews.Length; i++)
+        {
+            jewelView.inlayListViews[i] = jewelView.transform.Find(((JewelData.Sort)i).ToString()).GetComponent<JewelInlayListView>();
+            jewelView.inlayListViews[i].sort = (JewelData.Sort)i;
+        }
+        return UnityEngine.Object.FindObjectOfType<GameController>();
+    }
+
     // one root object a block: a line without indent starts the next root; lines starting with # are comments
-    static IEnumerable<string> SceneRoots(string[] lines)
+    public static IEnumerable<string> SceneRoots(string[] lines)
     {
         List<string> block = new List<string>();
         foreach (string line in lines.Where(l => l.Trim() != "" && !l.StartsWith("#")))

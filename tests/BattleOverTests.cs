@@ -19,14 +19,8 @@ public class BattleOverTests : IClassFixture<GameServerProcess>, IDisposable
         EngineHost.DataPath = data;
         PlayerPrefs.Reload();
         HttpRequest.urlAddress = server.Url;
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Host/Scene.txt"))) dir = Path.GetDirectoryName(dir);
-        string scene = string.Join("\n", File.ReadAllLines(Path.Combine(dir, "Host/Scene.txt")).Where(l => l.Trim() != "" && !l.StartsWith("#")));
-        foreach (string root in scene.Replace("\n ", "\u0001").Split('\n')) EngineHost.AddToScene(root.Replace("\u0001", "\n "));
-        // the link Host/Program.cs makes, and its --skip-tutorial --ignore-shuffle
-        game = UnityEngine.Object.FindObjectOfType<GameController>();
-        UnityEngine.Object.Destroy(game.mainUI.mapPanel.gameObject);
-        game.mainUI.mapPanel = (MapPanel)game.mainUI.viewStack.viewArr[(int)MainNavTab.TabName.Battle];
+        // the host's scene with --skip-tutorial --ignore-shuffle
+        game = Host.LoadScene();
         game.GetComponent<GameConfig>().m_SkipTutorial = true;
         game.GetComponent<GameConfig>().m_IgnoreShuffle = true;
         GameServerProcess.StepUntil(() => game.state == GameController.State.MainUI);

@@ -18,12 +18,7 @@ public class BattleTests : IDisposable
     {
         EngineHost.Reset();
         EngineHost.Seed(1);
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Host/Scene.txt"))) dir = Path.GetDirectoryName(dir);
-        string[] lines = File.ReadAllLines(Path.Combine(dir, "Host/Scene.txt"));
-        EngineHost.AddToScene("GameConfig: GameConfig");
-        EngineHost.AddToScene("MainCanvas: MainCanvas, RectTransform");
-        EngineHost.AddToScene(string.Join("\n", lines.SkipWhile(l => !l.StartsWith("BattleCanvas:")).TakeWhile((l, i) => i == 0 || l.StartsWith(" "))));
+        TestScene.BattleCanvas();
         bc = new BattleController();
         bc.Reset();
     }

@@ -57,13 +57,7 @@ public class TutorialTests : IClassFixture<GameServerProcess>, IDisposable
     [Fact]
     public void NewPlayersTutorialWalksEveryStateAndLeavesTheBattleGoingOn()
     {
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Host/Scene.txt"))) dir = Path.GetDirectoryName(dir);
-        string scene = string.Join("\n", File.ReadAllLines(Path.Combine(dir, "Host/Scene.txt")).Where(l => l.Trim() != "" && !l.StartsWith("#")));
-        foreach (string root in scene.Replace("\n ", "\u0001").Split('\n')) EngineHost.AddToScene(root.Replace("\u0001", "\n "));
-        GameController game = UnityEngine.Object.FindObjectOfType<GameController>();
-        UnityEngine.Object.Destroy(game.mainUI.mapPanel.gameObject);
-        game.mainUI.mapPanel = (MapPanel)game.mainUI.viewStack.viewArr[(int)MainNavTab.TabName.Battle];
+        GameController game = Host.LoadScene();
         GameServerProcess.StepUntil(() => game.state == GameController.State.MainUI);
         TutorialManager tutorial = game.GetComponent<TutorialManager>();
         BattleController battle = game.GetBattleController();

@@ -18,19 +18,9 @@ public class ViewTests : IClassFixture<GameServerProcess>, IDisposable
         EngineHost.DataPath = data;
         PlayerPrefs.Reload();
         HttpRequest.urlAddress = server.Url;
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Host/Scene.txt"))) dir = Path.GetDirectoryName(dir);
-        string scene = string.Join("\n", File.ReadAllLines(Path.Combine(dir, "Host/Scene.txt")).Where(l => l.Trim() != "" && !l.StartsWith("#")));
-        foreach (string root in scene.Replace("\n ", "\u0001").Split('\n')) EngineHost.AddToScene(root.Replace("\u0001", "\n "));
-        // the links Host/Program.cs makes
-        GameController game = UnityEngine.Object.FindObjectOfType<GameController>();
+        GameController game = Host.LoadScene();
         game.GetComponent<GameConfig>().m_SkipTutorial = true;
         mainUI = game.mainUI;
-        BagPanel bag = mainUI.viewStack.transform.Find("Bag").GetComponent<BagPanel>();
-        bag.navTab.viewStack = bag.viewStack;
-        JewelView jewelView = bag.viewStack.transform.Find("Jewel").GetComponent<JewelView>();
-        jewelView.inlayListViews = new[] { "Earth", "Fire", "Water" }.Select(n => jewelView.transform.Find(n).GetComponent<JewelInlayListView>()).ToArray();
-        for (int i = 0; i < 3; i++) jewelView.inlayListViews[i].sort = (JewelData.Sort)i;
         GameServerProcess.StepUntil(() => game.state == GameController.State.MainUI);
     }
 
