@@ -138,47 +138,46 @@ namespace callUtility
                     yield break;
                 }
 
-                while (true)
+                repeat:
+                yield return null;
+
+                if (repeatCallData.RepeatFramer > -1)
                 {
-                    yield return null;
-
-                    if (repeatCallData.RepeatFramer > -1)
+                    while (repeatCallData.RepeatFramer > 0)
                     {
-                        while (repeatCallData.RepeatFramer > 0)
-                        {
-                            repeatCallData.RepeatFramer--;
-                            yield return null;
-                        }
-
-                        repeatCallData.RepeatFramer = repeatCallData.RepeatFrame;
-                        if (InvokeRepeatCall(repeatCallData))
-                        {
-                            if (repeatCallData.OnFinish != null)
-                                repeatCallData.OnFinish.Invoke();
-                            yield break;
-                        }
+                        repeatCallData.RepeatFramer--;
+                        yield return null;
                     }
-                    else if (repeatCallData.RepeatTimer > -1)
-                    {
-                        while (repeatCallData.RepeatTimer > 0)
-                        {
-                            repeatCallData.RepeatTimer -= DeltaTime;
-                            yield return null;
-                        }
 
-                        repeatCallData.RepeatTimer = repeatCallData.RepeatTime;
-                        if (InvokeRepeatCall(repeatCallData))
-                        {
-                            if (repeatCallData.OnFinish != null)
-                                repeatCallData.OnFinish.Invoke();
-                            yield break;
-                        }
-                    }
-                    else
+                    repeatCallData.RepeatFramer = repeatCallData.RepeatFrame;
+                    if (InvokeRepeatCall(repeatCallData))
                     {
-                        throw new Exception();
+                        if (repeatCallData.OnFinish != null)
+                            repeatCallData.OnFinish.Invoke();
+                        yield break;
                     }
                 }
+                else if (repeatCallData.RepeatTimer > -1)
+                {
+                    while (repeatCallData.RepeatTimer > 0)
+                    {
+                        repeatCallData.RepeatTimer -= DeltaTime;
+                        yield return null;
+                    }
+
+                    repeatCallData.RepeatTimer = repeatCallData.RepeatTime;
+                    if (InvokeRepeatCall(repeatCallData))
+                    {
+                        if (repeatCallData.OnFinish != null)
+                            repeatCallData.OnFinish.Invoke();
+                        yield break;
+                    }
+                }
+                else
+                {
+                    throw new Exception();
+                }
+                goto repeat;
             }
         }
 

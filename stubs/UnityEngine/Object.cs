@@ -33,8 +33,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Runtime.Destroy(obj); }
         public static void DontDestroyOnLoad(Object target) { }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Runtime.Clone(original, parent); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Clone(original); }
         public static T FindObjectOfType<T>() where T : Object { T[] all = FindObjectsOfType<T>(); return all.Length > 0 ? all[0] : null; }
         public static T[] FindObjectsOfType<T>() where T : Object { return Runtime.FindAll<T>(); }
     }

@@ -167,7 +167,6 @@ namespace UnityEngine
     {
         public static bool isPlaying { get { return true; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.Chinese; } }
-        public static string persistentDataPath { get { return EngineHost.DataPath; } }
     }
 
     public static class SystemInfo

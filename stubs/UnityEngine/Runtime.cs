@@ -292,7 +292,7 @@ namespace UnityEngine
         static bool Engine(Type t) { return t.Assembly == typeof(Object).Assembly; }
 
         // Instantiate: clones the hierarchy, copies the serialized fields, re-points references inside it, then the clone is live.
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             GameObject g = original as GameObject;
             if (g == null && original is Component) g = ((Component)original).gameObject;
@@ -307,12 +307,8 @@ namespace UnityEngine
             GameObject root = CloneTree(g, map, originals);
             foreach (Component c in originals) CopyFields(c, (Component)map[c], map);
             root.name = g.name + "(Clone)";
-            if (parent != null) root.transform.SetParent(parent, false);
-            else
-            {
-                root.transform.localPosition = g.transform.position;
-                root.transform.localEulerAngles = g.transform.eulerAngles;
-            }
+            root.transform.localPosition = g.transform.position;
+            root.transform.localEulerAngles = g.transform.eulerAngles;
             MakeLive(root);
             Refresh(root);
             return map[original];
