@@ -7,10 +7,6 @@ public class ConfigData
 {
     public string id;
 
-    public ConfigData()
-    {
-    }
-
     public virtual void Init(XmlElement xml)
     {
         id = xml.GetAttribute("id");

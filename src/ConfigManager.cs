@@ -9,10 +9,6 @@ public class ConfigManager
 {
     protected Dictionary<string, ConfigData> dataDict = new Dictionary<string, ConfigData>();
 
-    public ConfigManager()
-    {
-    }
-
     public virtual void InitByXML<T>(string xmlPath) where T : ConfigData, new()
     {
         dataDict.Clear();

@@ -1,6 +1,10 @@
 public class TutoFirstFlipHandler : TutoHandler {
     private TutorialManager tutoManager;
     private Card card;
+    // the tip's words and the state that follows the flip (TutoSecFlipHandler has its own)
+    protected TutorialTip.Side side = TutorialTip.Side.None;
+    protected string content = string.Empty;
+    protected TutorialManager.State next = TutorialManager.State.CardIntro;
 
     public override void Begin(TutorialManager tutoManager) {
         this.tutoManager = tutoManager;
@@ -11,7 +15,7 @@ public class TutoFirstFlipHandler : TutoHandler {
         card = battleController.GetPlayer(Player.Side.Self).cardList.Find(c => !c.IsPositive());
         TutorialTip tutoTip = TutorialTip.Create(FlipCard);
         tutoTip.SetMask(TutorialTip.TutoMask.Grid);
-        tutoTip.SetContent(TutorialTip.Side.None, string.Empty);
+        tutoTip.SetContent(side, content);
         tutoTip.SetFingerPos(card.tile.position);
     }
 
@@ -21,7 +25,7 @@ public class TutoFirstFlipHandler : TutoHandler {
 
     private void OnCardFlip(Card card) {
         tutoManager.GetBattleController().CardFlipEvent.RemoveListener(OnCardFlip);
-        tutoManager.SetState(TutorialManager.State.CardIntro);
+        tutoManager.SetState(next);
     }
 
     public override void End(TutorialManager tutoManager) {

@@ -7,12 +7,10 @@ using UnityEngine;
 public class URLRequestData
 {
     public WWWForm form;
-    // every caller passes true; its meaning is not known
-    private bool flag;
 
+    // every caller passes true; its meaning is not known, so it changes nothing here
     public URLRequestData(bool flag)
     {
-        this.flag = flag;
         form = new WWWForm();
     }
 

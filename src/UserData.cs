@@ -12,10 +12,6 @@ public class UserData
     public int exp;
     private int physical;
 
-    public UserData()
-    {
-    }
-
     public void Init(JsonData user)
     {
         id = JsonUtil.ToInt(user, "id");

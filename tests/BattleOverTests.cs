@@ -10,15 +10,12 @@ using Xunit;
 // back to the main UI; the loss; a second battle after the first.
 public class BattleOverTests : IClassFixture<GameServerProcess>, IDisposable
 {
-    readonly string data = Path.Combine(Path.GetTempPath(), "battleovertests-" + Guid.NewGuid());
+    readonly string data;
     readonly GameController game;
 
     public BattleOverTests(GameServerProcess server)
     {
-        EngineHost.Reset();
-        EngineHost.DataPath = data;
-        PlayerPrefs.Reload();
-        HttpRequest.urlAddress = server.Url;
+        data = server.Fresh();
         // the host's scene with --skip-tutorial --ignore-shuffle
         game = Host.LoadScene();
         game.GetComponent<GameConfig>().m_SkipTutorial = true;
@@ -28,9 +25,7 @@ public class BattleOverTests : IClassFixture<GameServerProcess>, IDisposable
 
     public void Dispose()
     {
-        EngineHost.Reset();
-        PlayerPrefs.Reload();
-        if (Directory.Exists(data)) Directory.Delete(data, true);
+        GameServerProcess.Clear(data);
     }
 
     static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }

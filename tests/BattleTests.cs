@@ -153,12 +153,7 @@ public class BattleTests : IDisposable
     [Fact]
     public void AnAIAgainstAIBattleOfLevelOneEnds()
     {
-        MapLevel level = ConfigHelper.GetManager<MapLevelManager>().GetData(1);
-        var tiles = bc.GetGridMap().GetRandomTileIndices();
-        MessageManager msg = bc.GetMessageManager();
-        msg.SendPlayerMessage("witch1", tiles.GetRangeFromStart(10, true).ToArray(), Enumerable.Range(1, 10).Select(i => "card" + i.ToString("000")).ToArray(), Player.Side.Self);
-        msg.SendPlayerMessage(level.GetGuildId(), tiles.GetRangeFromStart(10, true).ToArray(), level.GetCardList().ToArray(), Player.Side.Enemy, level.GetHpLimit());
-        msg.SendNeutralCardMessage(tiles.ToArray(), level.GetNeutralList().ToArray());
+        TestScene.DealLevelOne(bc);
         bool over = false;
         bc.BattleOverEvent.AddListener(() => over = true);
         bc.BattleReadyEvent.AddListener(bc.StartBattle);

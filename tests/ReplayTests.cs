@@ -44,12 +44,7 @@ public class ReplayTests : IDisposable
         // level 1 played by the AI on both sides for a few turns
         BattleController bc = new BattleController();
         bc.Reset();
-        MapLevel level = ConfigHelper.GetManager<MapLevelManager>().GetData(1);
-        var tiles = bc.GetGridMap().GetRandomTileIndices();
-        MessageManager msg = bc.GetMessageManager();
-        msg.SendPlayerMessage("witch1", tiles.GetRangeFromStart(10, true).ToArray(), Enumerable.Range(1, 10).Select(i => "card" + i.ToString("000")).ToArray(), Player.Side.Self);
-        msg.SendPlayerMessage(level.GetGuildId(), tiles.GetRangeFromStart(10, true).ToArray(), level.GetCardList().ToArray(), Player.Side.Enemy, level.GetHpLimit());
-        msg.SendNeutralCardMessage(tiles.ToArray(), level.GetNeutralList().ToArray());
+        TestScene.DealLevelOne(bc);
         UnityEngine.Events.UnityAction start = null;
         start = () => { bc.BattleReadyEvent.RemoveListener(start); bc.StartBattle(); };
         bc.BattleReadyEvent.AddListener(start);

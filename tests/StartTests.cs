@@ -36,6 +36,24 @@ public sealed class GameServerProcess : IDisposable
         File.Delete(state);
     }
 
+    // a fresh engine and data folder, the game's requests going to this server
+    public string Fresh()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "gametests-" + Guid.NewGuid());
+        EngineHost.Reset();
+        EngineHost.DataPath = data;
+        PlayerPrefs.Reload();
+        HttpRequest.urlAddress = Url;
+        return data;
+    }
+
+    public static void Clear(string data)
+    {
+        EngineHost.Reset();
+        PlayerPrefs.Reload();
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+    }
+
     // runs frames until done (the web request completes on a later frame, in real time)
     public static void StepUntil(Func<bool> done)
     {
@@ -61,22 +79,17 @@ public sealed class GameServerProcess : IDisposable
 public class StartTests : IClassFixture<GameServerProcess>, IDisposable
 {
     readonly GameServerProcess server;
-    readonly string data = Path.Combine(Path.GetTempPath(), "starttests-" + Guid.NewGuid());
+    readonly string data;
 
     public StartTests(GameServerProcess server)
     {
         this.server = server;
-        EngineHost.Reset();
-        EngineHost.DataPath = data;
-        PlayerPrefs.Reload();
-        HttpRequest.urlAddress = server.Url;
+        data = server.Fresh();
     }
 
     public void Dispose()
     {
-        EngineHost.Reset();
-        PlayerPrefs.Reload();
-        if (Directory.Exists(data)) Directory.Delete(data, true);
+        GameServerProcess.Clear(data);
     }
 
     // the host's scene roots that the splash and the main UI state reach

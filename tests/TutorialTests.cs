@@ -8,21 +8,16 @@ using Xunit;
 // Conversations in the ConversationPanel, and the first-time tutorial walking its handlers through a real battle.
 public class TutorialTests : IClassFixture<GameServerProcess>, IDisposable
 {
-    readonly string data = Path.Combine(Path.GetTempPath(), "tutorialtests-" + Guid.NewGuid());
+    readonly string data;
 
     public TutorialTests(GameServerProcess server)
     {
-        EngineHost.Reset();
-        EngineHost.DataPath = data;
-        PlayerPrefs.Reload();
-        HttpRequest.urlAddress = server.Url;
+        data = server.Fresh();
     }
 
     public void Dispose()
     {
-        EngineHost.Reset();
-        PlayerPrefs.Reload();
-        if (Directory.Exists(data)) Directory.Delete(data, true);
+        GameServerProcess.Clear(data);
     }
 
     [Fact]

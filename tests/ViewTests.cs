@@ -9,15 +9,12 @@ using Xunit;
 // logged in through the splash against the game-server stand-in; and the selected deck kept between logins.
 public class ViewTests : IClassFixture<GameServerProcess>, IDisposable
 {
-    readonly string data = Path.Combine(Path.GetTempPath(), "viewtests-" + Guid.NewGuid());
+    readonly string data;
     readonly MainUI mainUI;
 
     public ViewTests(GameServerProcess server)
     {
-        EngineHost.Reset();
-        EngineHost.DataPath = data;
-        PlayerPrefs.Reload();
-        HttpRequest.urlAddress = server.Url;
+        data = server.Fresh();
         GameController game = Host.LoadScene();
         game.GetComponent<GameConfig>().m_SkipTutorial = true;
         mainUI = game.mainUI;
@@ -26,9 +23,7 @@ public class ViewTests : IClassFixture<GameServerProcess>, IDisposable
 
     public void Dispose()
     {
-        EngineHost.Reset();
-        PlayerPrefs.Reload();
-        if (Directory.Exists(data)) Directory.Delete(data, true);
+        GameServerProcess.Clear(data);
     }
 
     static T Row<T>(ListView list, int i) where T : ItemRenderer { return (T)list.GetItemRendererList()[i]; }
