@@ -1,6 +1,6 @@
 /*
- * Marks tab selection through opacity alone. The selected tab gets full alpha on its Image and
- * child Texts, and the others are dimmed to 97/255. The three TabSelected overloads pick the
+ * Marks tab selection through opacity alone. The selected tab gets full alpha on its Images and
+ * Texts, and the others are dimmed to 97/255. The three TabSelected overloads pick the
  * selected child by object, by SelectItemRenderer or by index. TabUnselect clears all tabs, using
  * the selected property when a child has a SelectItemRenderer and the alpha styling otherwise.
  */
@@ -92,6 +92,14 @@ public class ButtonUtil
             color = img.color;
             color.a = 1;
             img.color = color;
+        }
+
+        Image[] images = btn.GetComponentsInChildren<Image>();
+        foreach (Image image in images)
+        {
+            color = image.color;
+            color.a = 1;
+            image.color = color;
         }
 
         // GetComponentsInChildren also returns a Text on btn itself, but skips Texts on inactive

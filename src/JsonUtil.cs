@@ -50,7 +50,8 @@ public class JsonUtil
 	{
 		if (data == null) return 0;
 		if (data.IsString) return StringUtil.ToFloat((string)data);
-		if (data.IsDouble || data.IsInt || data.IsLong) return (double)data;
+		if (data.IsDouble) return (double)data;
+		if (data.IsInt || data.IsLong) return (long)data;
 		return 0;
 	}
 

@@ -6,7 +6,7 @@ public static class ListExtension
 {
     public static T Roll<T>(this List<T> list)
     {
-        T tmp = list.GetFromFront(0);
+        T tmp = list.GetFromFront(0, true);
         list.Add(tmp);
 
         return list[0];

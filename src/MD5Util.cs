@@ -45,7 +45,7 @@ public class MD5Util
 			string result = "";
 			foreach (byte number in retVal)
 			{
-				result += Convert.ToString(number, 16);
+				result += number.ToString("x2");
 			}
 			return result;
 		}
@@ -70,7 +70,7 @@ public class MD5Util
 			string result = "";
 			foreach (byte number in retVal)
 			{
-				result += Convert.ToString(number, 16);
+				result += number.ToString("x2");
 			}
 			return result;
 		}

@@ -126,7 +126,7 @@ public class ComponentTests : IDisposable
         ButtonUtil.TabSelected(bar.transform.Find("A").gameObject, bar.transform);
         Assert.Equal(new[] { 1f, 1f, dim, dim, dim }, new[] { a("A"), a("A/Text"), a("B"), a("B/Icon"), a("C/Icon") });
         ButtonUtil.TabSelected(1, bar.transform);
-        Assert.Equal(new[] { dim, dim, 1f, dim }, new[] { a("A"), a("A/Text"), a("B"), a("B/Icon") });
+        Assert.Equal(new[] { dim, dim, 1f, 1f }, new[] { a("A"), a("A/Text"), a("B"), a("B/Icon") });
         ButtonUtil.TabUnselect(bar.transform);
         Assert.Equal(dim, a("B"));
 
@@ -265,11 +265,55 @@ public class ComponentTests : IDisposable
         StepUntil(() => finishes == 1);
         Assert.Equal(new Vector3(1, 1, 0), t.localPosition);
         Assert.True(t.Find("Child").gameObject.activeSelf);
+        Step(3);
+        Assert.Equal(1, t.localPosition.x);  // back through the last step first
+        Assert.True(t.localPosition.y < 1);
         StepUntil(() => finishes == 2);  // the one loop plays it back
         Assert.Equal(Vector3.zero, t.localPosition);
         Assert.True(image.raycastTarget);
         Step(20);
         Assert.Equal(2, finishes);
+    }
+
+    [Fact]
+    public void StreamStartsEachDelayAfreshAndEndsOnceAfterAPause()
+    {
+        float x = 0;
+        Func<FloatCalculator> move = () =>
+        {
+            FloatCalculator c = AnimManager.CreateCalculator(0.11f, 0f, 11f, Curve.Linear);
+            c.Setter.AddListener(v => x = v);
+            return c;
+        };
+        Stream delayed = new Stream { LoopData = new LoopData(1, LoopStyle.Repeat) };
+        delayed.Append(new Delay(0.07f));
+        delayed.Append(move());
+        var ends = new List<int>();
+        int frame = 0;
+        delayed.OnFinish.AddListener(() => ends.Add(frame));
+        delayed.StartForward();
+        for (frame = 1; frame <= 30; frame++) Step(1);
+        Assert.Equal(new[] { 10, 21 }, ends);  // 4 frames' delay and 6 frames' move, each round
+        Assert.Equal(11, x);
+
+        Stream single = new Stream();
+        single.Append(move());
+        int finishes = 0;
+        single.OnFinish.AddListener(() => finishes++);
+        single.StartForward();
+        Step(2);
+        single.Pause(PauseStyle.StepFinished);
+        Step(10);
+        Assert.True(single.Resume());
+        Step(5);
+        Assert.Equal(1, finishes);
+
+        single.StartForward();
+        Step(2);
+        single.Pause(PauseStyle.AtOnce);
+        single.RestartForward();
+        Step(10);
+        Assert.Equal(new[] { 11f, 2f }, new[] { x, finishes });
     }
 
     [Fact]
@@ -283,6 +327,10 @@ public class ComponentTests : IDisposable
         Step(10);
         Assert.Equal(new[] { 1f, 1f }, new[] { speed, top });
         Assert.Equal(0.15f, shift, 2);  // 0.05 speeding up, 0.1 at full speed
+        Time.timeScale = 0.5f;
+        Step(5);
+        Assert.Equal(0.2f, shift, 3);  // half the time a frame at full speed
+        Time.timeScale = 1;
         Assert.True(motion.Pause());
 
         Vector4 vshift = Vector4.zero, vspeed = Vector4.zero;
@@ -291,6 +339,12 @@ public class ComponentTests : IDisposable
         Step(10);
         vector.Pause();
         Assert.Equal(new Vector4(1, -1, 0, 0), vspeed);
+        vshift = Vector4.zero;
+        vector.Start(Vector4.zero, new Vector4(10, 5, 0, 0), Vector4.zero, new Vector4(2, 1, 0, 0));  // a floor it starts at
+        Step(5);
+        vector.Pause();
+        Assert.Equal(0.05f, vshift.x, 3);  // still speeding up: 10 * 0.1^2 / 2
+        Assert.Equal(0.025f, vshift.y, 3);
     }
 
     [Fact]
@@ -345,6 +399,25 @@ public class ComponentTests : IDisposable
         RepeatCall.Pause(endless);
         Step(10);
         Assert.InRange(calls, 3 + 6, 3 + 9);  // every 0.05 s, then paused
+
+        var frames = new List<int>();
+        int frame = 0;
+        RepeatCall.Call(new RepeatCallData { DelayFramer = 2, RepeatFrame = 1, InvokeCount = 3, Action = () => frames.Add(frame), OnFinish = () => frames.Add(-1) });
+        for (frame = 1; frame <= 10; frame++) Step(1);
+        Assert.Equal(new[] { 2, 4, 6, -1 }, frames);
+        int counted = 0;
+        object four = RepeatCall.Call(new RepeatCallData { RepeatFrame = 1, InvokeCount = 4, Action = () => counted++ });
+        Step(3);
+        RepeatCall.Pause(four);
+        Step(3);
+        RepeatCall.Resume(four);  // calls at once
+        Step(1);
+        RepeatCall.Pause(four);
+        Step(10);
+        Assert.Equal(3, counted);
+        RepeatCall.Resume(four);
+        Step(20);
+        Assert.Equal(4, counted);  // the count goes on from where it was paused
 
         bool ready = false, done = false, ended = false;
         WhileCall.Call(() => done = true, () => ready);

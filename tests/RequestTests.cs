@@ -38,7 +38,7 @@ public class RequestTests : IClassFixture<GameServerProcess>
         var nick = Answer(UserRequest.Nick(me, "Ann & Bo+%"));
         Assert.True(nick.ok);
         Assert.Equal("Ann & Bo+%", (string)nick.d["user"]["nick"]);
-        Assert.Equal(new[] { me }, Ids(Answer(UserRequest.Find("Ann & Bo")).d["users"]));
+        Assert.Equal(new[] { me }, Ids(Answer(UserRequest.Find("Bo+%")).d["users"]));
         int[] friends = Ids(Answer(UserRequest.Friend(me)).d["users"]);
         Assert.Contains(other, friends);
         Assert.DoesNotContain(me, friends);

@@ -118,15 +118,56 @@ public class UtilityTests
     }
 
     [Fact]
-    public void JsonUtilReadsIntFromNumberOrString()
+    public void JsonUtilReadsNumbersFromNumberOrString()
     {
-        JsonData data = JsonMapper.ToObject("{\"n\":12,\"s\":\"34\",\"bad\":\"x\"}");
+        JsonData data = JsonMapper.ToObject("{\"n\":12,\"s\":\"34\",\"bad\":\"x\",\"f\":1.5}");
+        Assert.Equal(new[] { 12d, 34d, 1.5d }, new[] { JsonUtil.ToDouble(data, "n"), JsonUtil.ToDouble(data, "s"), JsonUtil.ToDouble(data, "f") });
         Assert.Equal(12, JsonUtil.ToInt(data, "n"));
         Assert.Equal(34, JsonUtil.ToInt(data, "s"));
         Assert.Equal(0, JsonUtil.ToInt(data, "bad"));
         Assert.Equal(0, JsonUtil.ToInt(data, "missing"));
         Assert.False(JsonUtil.ContainKey(JsonMapper.ToObject("[1]"), "n"));
         Assert.False(JsonUtil.ContainKey(null, "n"));
+    }
+
+    [Fact]
+    public void Md5FileHashKeepsEachBytesLeadingZero()
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, "abc");
+        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Util.GetFileHash(file));
+        Assert.Equal(MD5Util.Encrypt("abc"), MD5Util.GetFileHash(System.Text.Encoding.ASCII.GetBytes("abc")));
+        File.Delete(file);
+    }
+
+    [Fact]
+    public void ListRollMovesTheFrontToTheBack()
+    {
+        var list = new System.Collections.Generic.List<int> { 1, 2, 3 };
+        Assert.Equal(2, list.Roll());
+        Assert.Equal(new[] { 2, 3, 1 }, list);
+    }
+
+    [Fact]
+    public void CurveProgressUndoesItsLerpSoABiTweenTurnsWhereItIs()
+    {
+        var parameter = new animUtility.CurveParameter();
+        Assert.Equal(0.108f, animUtility.CurveUtility.GetCubicEaseInOutLerp(0.3f, parameter), 4);
+        Assert.Equal(0.968f, animUtility.CurveUtility.GetCubicEaseInOutLerp(0.8f, parameter), 4);
+        foreach (animUtility.Curve curve in Enum.GetValues(typeof(animUtility.Curve)))
+        {
+            var lerp = animUtility.CurveUtility.GetLerpFunction(curve);
+            var progress = animUtility.CurveUtility.GetProgressFunction(curve);
+            for (int i = 0; i <= 10; i++)
+                Assert.Equal(lerp(i / 10f, parameter), lerp(progress(lerp(i / 10f, parameter), parameter), parameter), 3);
+        }
+        var calc = animUtility.AnimManager.CreateCalculator(0.2f, 0f, 10f, animUtility.Curve.Linear);
+        calc.Locus = animUtility.Locus.Bi;
+        calc.StartForward(0.08f);
+        Assert.True(calc.StartBackward());
+        Assert.Equal(4f, calc.Value, 3);
+        Assert.True(calc.StartForward());
+        Assert.Equal(4f, calc.Value, 3);
     }
 
     [Fact]

@@ -32,6 +32,7 @@ public class ViewTests : IClassFixture<GameServerProcess>, IDisposable
     {
         AlertPanel alert = UnityEngine.Object.FindObjectOfType<AlertPanel>();
         string text = alert != null ? alert.contentText.text : null;
+        if (alert != null) Assert.Single(alert.transform.Find("Panel/BtnContainer").GetComponentsInChildren<UnityEngine.UI.Button>());  // OK, on the yes button
         if (alert != null) alert.OnClick((int)AlertPanel.OK);
         EngineHost.Step(1);
         return text;

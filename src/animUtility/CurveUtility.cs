@@ -53,6 +53,22 @@ namespace animUtility
             return ProgressFunctionDictionary[curve];
         }
 
+        // Elastic, Back and Bounce pass some values more than once: their progress is the first one whose lerp is nearest.
+        static float GetNearestProgress(Func<float, CurveParameter, float> lerpFunction, float lerp, CurveParameter parameter)
+        {
+            float progress = 0, nearest = float.MaxValue;
+            for (int i = 0; i <= 1000; i++)
+            {
+                float error = Mathf.Abs(lerpFunction(i / 1000f, parameter) - lerp);
+                if (error < nearest)
+                {
+                    nearest = error;
+                    progress = i / 1000f;
+                }
+            }
+            return progress;
+        }
+
         public static float GetLinearLerp(float p, CurveParameter parameter)
         {
             return p;
@@ -60,7 +76,7 @@ namespace animUtility
 
         public static float GetLinearProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return lerp;
         }
 
         public static float GetQuadraticEaseInLerp(float p, CurveParameter parameter)
@@ -80,7 +96,7 @@ namespace animUtility
 
         public static float GetQuadraticEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return 1 - Mathf.Sqrt(1 - lerp);
         }
 
         public static float GetQuadraticEaseInOutLerp(float p, CurveParameter parameter)
@@ -94,9 +110,9 @@ namespace animUtility
         public static float GetQuadraticEaseInOutProgress(float lerp, CurveParameter parameter)
         {
             if ((lerp *= 2) < 1)
-                throw new Exception();
+                return Mathf.Sqrt(lerp) / 2;
 
-            throw new Exception();
+            return 1 - Mathf.Sqrt(2 - lerp) / 2;
         }
 
         public static float GetCubicEaseInLerp(float p, CurveParameter parameter)
@@ -106,7 +122,7 @@ namespace animUtility
 
         public static float GetCubicEaseInProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return (float)Math.Pow(lerp, 1.0 / 3);
         }
 
         public static float GetCubicEaseOutLerp(float p, CurveParameter parameter)
@@ -116,23 +132,23 @@ namespace animUtility
 
         public static float GetCubicEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return 1 - (float)Math.Pow(1 - lerp, 1.0 / 3);
         }
 
         public static float GetCubicEaseInOutLerp(float p, CurveParameter parameter)
         {
             if ((p *= 2) < 1)
-                throw new Exception();
+                return 0.5f * p * p * p;
 
-            throw new Exception();
+            return 0.5f * ((p -= 2) * p * p + 2);
         }
 
         public static float GetCubicEaseInOutProgress(float lerp, CurveParameter parameter)
         {
             if ((lerp *= 2) < 1)
-                throw new Exception();
+                return (float)Math.Pow(lerp, 1.0 / 3) / 2;
 
-            throw new Exception();
+            return 1 - (float)Math.Pow(2 - lerp, 1.0 / 3) / 2;
         }
 
         public static float GetQuarticEaseInLerp(float p, CurveParameter parameter)
@@ -142,7 +158,7 @@ namespace animUtility
 
         public static float GetQuarticEaseInProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return (float)Math.Pow(lerp, 0.25);
         }
 
         public static float GetQuarticEaseOutLerp(float p, CurveParameter parameter)
@@ -152,7 +168,7 @@ namespace animUtility
 
         public static float GetQuarticEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return 1 - (float)Math.Pow(1 - lerp, 0.25);
         }
 
         public static float GetQuarticEaseInOutLerp(float p, CurveParameter parameter)
@@ -165,7 +181,10 @@ namespace animUtility
 
         public static float GetQuarticEaseInOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            if ((lerp *= 2) < 1)
+                return (float)Math.Pow(lerp, 0.25) / 2;
+
+            return 1 - (float)Math.Pow(2 - lerp, 0.25) / 2;
         }
 
         public static float GetQuinticEaseInLerp(float p, CurveParameter parameter)
@@ -175,7 +194,7 @@ namespace animUtility
 
         public static float GetQuinticEaseInProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return (float)Math.Pow(lerp, 0.2);
         }
 
         public static float GetQuinticEaseOutLerp(float p, CurveParameter parameter)
@@ -185,7 +204,7 @@ namespace animUtility
 
         public static float GetQuinticEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return 1 - (float)Math.Pow(1 - lerp, 0.2);
         }
 
         public static float GetQuinticEaseInOutLerp(float p, CurveParameter parameter)
@@ -198,7 +217,10 @@ namespace animUtility
 
         public static float GetQuinticEaseInOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            if ((lerp *= 2) < 1)
+                return (float)Math.Pow(lerp, 0.2) / 2;
+
+            return 1 - (float)Math.Pow(2 - lerp, 0.2) / 2;
         }
 
         public static float GetSinusoidalEaseInLerp(float p, CurveParameter parameter)
@@ -208,7 +230,7 @@ namespace animUtility
 
         public static float GetSinusoidalEaseInProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return (float)Math.Acos(1 - lerp) / (Mathf.PI / 2);
         }
 
         public static float GetSinusoidalEaseOutLerp(float p, CurveParameter parameter)
@@ -218,7 +240,7 @@ namespace animUtility
 
         public static float GetSinusoidalEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return (float)Math.Asin(lerp) / (Mathf.PI / 2);
         }
 
         public static float GetSinusoidalEaseInOutLerp(float p, CurveParameter parameter)
@@ -228,7 +250,7 @@ namespace animUtility
 
         public static float GetSinusoidalEaseInOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return (float)Math.Acos(1 - 2 * lerp) / Mathf.PI;
         }
 
         public static float GetExponentialEaseInLerp(float p, CurveParameter parameter)
@@ -238,7 +260,7 @@ namespace animUtility
 
         public static float GetExponentialEaseInProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return lerp == 0 ? 0 : (float)Math.Log(lerp, 2) / 10 + 1;
         }
 
         public static float GetExponentialEaseOutLerp(float p, CurveParameter parameter)
@@ -248,7 +270,7 @@ namespace animUtility
 
         public static float GetExponentialEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return lerp == 1 ? 1 : -(float)Math.Log(1 - lerp, 2) / 10;
         }
 
         public static float GetExponentialEaseInOutLerp(float p, CurveParameter parameter)
@@ -267,7 +289,16 @@ namespace animUtility
 
         public static float GetExponentialEaseInOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            if (lerp == 0)
+                return 0;
+
+            if (lerp == 1)
+                return 1;
+
+            if ((lerp *= 2) < 1)
+                return ((float)Math.Log(lerp, 2) / 10 + 1) / 2;
+
+            return (1 - (float)Math.Log(2 - lerp, 2) / 10) / 2;
         }
 
         public static float GetCircularEaseInLerp(float p, CurveParameter parameter)
@@ -277,7 +308,7 @@ namespace animUtility
 
         public static float GetCircularEaseInProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return (float)Math.Sqrt(1 - (1 - lerp) * (1 - lerp));
         }
 
         public static float GetCircularEaseOutLerp(float p, CurveParameter parameter)
@@ -287,7 +318,7 @@ namespace animUtility
 
         public static float GetCircularEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return 1 - (float)Math.Sqrt(1 - lerp * lerp);
         }
 
         public static float GetCircularEaseInOutLerp(float p, CurveParameter parameter)
@@ -300,7 +331,10 @@ namespace animUtility
 
         public static float GetCircularEaseInOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            if ((lerp *= 2) < 1)
+                return (float)Math.Sqrt(1 - (1 - lerp) * (1 - lerp)) / 2;
+
+            return 1 - (float)Math.Sqrt(1 - (lerp - 1) * (lerp - 1)) / 2;
         }
 
         public static float GetElasticEaseInLerp(float p, CurveParameter parameter)
@@ -318,7 +352,7 @@ namespace animUtility
 
         public static float GetElasticEaseInProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return GetNearestProgress(GetElasticEaseInLerp, lerp, parameter);
         }
 
         public static float GetElasticEaseOutLerp(float p, CurveParameter parameter)
@@ -334,7 +368,7 @@ namespace animUtility
 
         public static float GetElasticEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return GetNearestProgress(GetElasticEaseOutLerp, lerp, parameter);
         }
 
         public static float GetElasticEaseInOutLerp(float p, CurveParameter parameter)
@@ -361,7 +395,7 @@ namespace animUtility
 
         public static float GetElasticEaseInOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return GetNearestProgress(GetElasticEaseInOutLerp, lerp, parameter);
         }
 
         public static float GetBackEaseInLerp(float p, CurveParameter parameter)
@@ -371,7 +405,7 @@ namespace animUtility
 
         public static float GetBackEaseInProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return GetNearestProgress(GetBackEaseInLerp, lerp, parameter);
         }
 
         public static float GetBackEaseOutLerp(float p, CurveParameter parameter)
@@ -381,7 +415,7 @@ namespace animUtility
 
         public static float GetBackEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return GetNearestProgress(GetBackEaseOutLerp, lerp, parameter);
         }
 
         public static float GetBackEaseInOutLerp(float p, CurveParameter parameter)
@@ -396,7 +430,7 @@ namespace animUtility
 
         public static float GetBackEaseInOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return GetNearestProgress(GetBackEaseInOutLerp, lerp, parameter);
         }
 
         public static float GetBounceEaseInLerp(float p, CurveParameter parameter)
@@ -406,7 +440,7 @@ namespace animUtility
 
         public static float GetBounceEaseInProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return GetNearestProgress(GetBounceEaseInLerp, lerp, parameter);
         }
 
         public static float GetBounceEaseOutLerp(float p, CurveParameter parameter)
@@ -423,7 +457,7 @@ namespace animUtility
 
         public static float GetBounceEaseOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return GetNearestProgress(GetBounceEaseOutLerp, lerp, parameter);
         }
 
         public static float GetBounceEaseInOutLerp(float p, CurveParameter parameter)
@@ -436,7 +470,7 @@ namespace animUtility
 
         public static float GetBounceEaseInOutProgress(float lerp, CurveParameter parameter)
         {
-            throw new Exception();
+            return GetNearestProgress(GetBounceEaseInOutLerp, lerp, parameter);
         }
     }
 }

@@ -34,12 +34,12 @@ namespace animUtility
 
         protected override bool Calculate(float deltaTime)
         {
-            if (MotionStatus == MotionStatus.ReachMinSpeed)
+            if (MotionStatus == MotionStatus.ReachMinSpeed || MotionStatus == MotionStatus.StayMinSpeed)
             {
                 Shift = Speed * deltaTime;
                 MotionStatus = MotionStatus.StayMinSpeed;
             }
-            else if (MotionStatus == MotionStatus.ReachMaxSpeed)
+            else if (MotionStatus == MotionStatus.ReachMaxSpeed || MotionStatus == MotionStatus.StayMaxSpeed)
             {
                 Shift = Speed * deltaTime;
                 MotionStatus = MotionStatus.StayMaxSpeed;

@@ -109,10 +109,11 @@ namespace animUtility
                     AnimManager.AddForwardStream(this);
                 else if (PauseStyle == PauseStyle.StepFinished)
                 {
+                    PauseStyle = PauseStyle.None;
                     var isFinish = StartNextForward();
 
                     if (isFinish)
-                        SetForwardLoop();
+                        FinishForward();
                     else
                         AnimManager.AddForwardStream(this);
                 }
@@ -127,10 +128,11 @@ namespace animUtility
                     AnimManager.AddBackwardStream(this);
                 else if (PauseStyle == PauseStyle.StepFinished)
                 {
+                    PauseStyle = PauseStyle.None;
                     var isFinish = StartPreviousBackward();
 
                     if (isFinish)
-                        SetBackwardLoop();
+                        FinishBackward();
                     else
                         AnimManager.AddBackwardStream(this);
                 }
@@ -201,7 +203,8 @@ namespace animUtility
             }
             else if (updateInterface is Delay)
             {
-                return false;
+                ResetToForward(updateInterface);
+                return true;
             }
             else
             {
@@ -213,7 +216,7 @@ namespace animUtility
             if (updateInterface is Stream)
             {
                 var stream = (Stream)updateInterface;
-                return stream.StartBackward(0, time);
+                return stream.StartBackward(stream.UpdateInterfaces.Count - 1, time);
             }
             else if (updateInterface is RootCalculator)
             {
@@ -222,7 +225,8 @@ namespace animUtility
             }
             else if (updateInterface is Delay)
             {
-                return false;
+                ResetToBackward(updateInterface);
+                return true;
             }
             else
             {
@@ -262,6 +266,7 @@ namespace animUtility
             AnimManager.RemoveForwardStream(this);
             AnimManager.RemoveBackwardStream(this);
             Direction = Direction.None;
+            PauseStyle = PauseStyle.None;
 
             for (int i = 0; i < UpdateInterfaces.Count; i++)
             {
@@ -380,7 +385,7 @@ namespace animUtility
             {
                 callUtility.DelayCall.Call(1, () =>
                 {
-                    StartBackward();
+                    StartBackward(UpdateInterfaces.Count - 1);
                 });
             }
         }
@@ -391,6 +396,7 @@ namespace animUtility
             AnimManager.RemoveBackwardStream(this);
 
             Direction = Direction.None;
+            PauseStyle = PauseStyle.None;
 
             for (int i = 0; i < UpdateInterfaces.Count; i++)
             {
@@ -403,7 +409,7 @@ namespace animUtility
         public void RestartBackward()
         {
             ResetToBackward();
-            StartBackward();
+            StartBackward(UpdateInterfaces.Count - 1);
         }
 
         public bool StartBackward(int index = 0, float time = 0)
@@ -440,8 +446,8 @@ namespace animUtility
         private bool StartPreviousBackward()
         {
             var index = UpdateInterfaces.IndexOf(currentUpdateInterface);
-            index++;
-            if (index <= UpdateInterfaces.Count - 1)
+            index--;
+            if (index >= 0)
             {
                 StartStepBackward(index, 0);
                 return false;
@@ -502,7 +508,7 @@ namespace animUtility
             {
                 callUtility.DelayCall.Call(1, () =>
                 {
-                    StartBackward();
+                    StartBackward(UpdateInterfaces.Count - 1);
                 });
             }
             else if (LoopData.LoopStyle == LoopStyle.Pingpong)

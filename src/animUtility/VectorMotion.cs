@@ -36,12 +36,12 @@ namespace animUtility
 
         protected override bool Calculate(float deltaTime)
         {
-            if (MotionStatus == MotionStatus.ReachMinSpeed)
+            if (MotionStatus == MotionStatus.ReachMinSpeed || MotionStatus == MotionStatus.StayMinSpeed)
             {
                 Shift = Speed * deltaTime;
                 MotionStatus = MotionStatus.StayMinSpeed;
             }
-            else if (MotionStatus == MotionStatus.ReachMaxSpeed)
+            else if (MotionStatus == MotionStatus.ReachMaxSpeed || MotionStatus == MotionStatus.StayMaxSpeed)
             {
                 Shift = Speed * deltaTime;
                 MotionStatus = MotionStatus.StayMaxSpeed;
@@ -93,11 +93,11 @@ namespace animUtility
                     NewAccelerate.w = (MinSpeed.w - Speed.w) / deltaTime;
                 }
 
-                if (Speed.x >= MaxSpeed.x && Speed.y >= MaxSpeed.y && Speed.z >= MaxSpeed.z && Speed.w >= MaxSpeed.w)
+                if (NewSpeed.x >= MaxSpeed.x && NewSpeed.y >= MaxSpeed.y && NewSpeed.z >= MaxSpeed.z && NewSpeed.w >= MaxSpeed.w)
                 {
                     MotionStatus = MotionStatus.ReachMaxSpeed;
                 }
-                if (Speed.x <= MinSpeed.x && Speed.y <= MinSpeed.y && Speed.z <= MinSpeed.z && Speed.w <= MinSpeed.w)
+                if (NewSpeed.x <= MinSpeed.x && NewSpeed.y <= MinSpeed.y && NewSpeed.z <= MinSpeed.z && NewSpeed.w <= MinSpeed.w)
                 {
                     MotionStatus = MotionStatus.ReachMinSpeed;
                 }

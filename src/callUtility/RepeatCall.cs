@@ -45,13 +45,11 @@ namespace callUtility
 
         public static object Call(RepeatCallData repeatCallData)
         {
-            repeatCallData.RepeatFramer = repeatCallData.RepeatFrame;
-            repeatCallData.RepeatTimer = repeatCallData.RepeatTime;
             repeatCallData.InvokeCounter = repeatCallData.InvokeCount;
 
             if (Application.isPlaying)
             {
-                var coroutine = Instance.StartCoroutine(repeatCall(repeatCallData));
+                var coroutine = Start(repeatCallData);
 
                 if (coroutine != null)
                 {
@@ -65,6 +63,14 @@ namespace callUtility
             }
         }
 
+        // Starts (or, on Resume, starts again) the calls of repeatCallData; its coroutine is the one that Pause stops.
+        private static Coroutine Start(RepeatCallData repeatCallData)
+        {
+            repeatCallData.RepeatFramer = repeatCallData.RepeatFrame;
+            repeatCallData.RepeatTimer = repeatCallData.RepeatTime;
+            return repeatCallData.Coroutine = Instance.StartCoroutine(repeatCall(repeatCallData));
+        }
+
         public static void Pause(object obj)
         {
             if (obj == null)
@@ -73,7 +79,7 @@ namespace callUtility
             if (Application.isPlaying)
             {
                 var coroutine = (Coroutine)obj;
-                Instance.StopCoroutine(coroutine);
+                Instance.StopCoroutine(RepeatCallDataDictionary[coroutine].Coroutine);
             }
         }
         public static void Resume(object obj)
@@ -85,7 +91,7 @@ namespace callUtility
             {
                 var coroutine = (Coroutine)obj;
                 var repeatCallData = RepeatCallDataDictionary[coroutine];
-                Call(repeatCallData);
+                Start(repeatCallData);
             }
         }
 
@@ -103,13 +109,6 @@ namespace callUtility
                     repeatCallData.DelayFramer--;
                     yield return null;
                 }
-
-                if (InvokeRepeatCall(repeatCallData))
-                {
-                    if (repeatCallData.OnFinish != null)
-                        repeatCallData.OnFinish.Invoke();
-                    yield break;
-                }
             }
             else if (repeatCallData.DelayTimer > 0)
             {
@@ -121,24 +120,10 @@ namespace callUtility
                     repeatCallData.DelayTimer -= DeltaTime;
                     yield return null;
                 }
-
-                if (InvokeRepeatCall(repeatCallData))
-                {
-                    if (repeatCallData.OnFinish != null)
-                        repeatCallData.OnFinish.Invoke();
-                    yield break;
-                }
             }
-            else
-            {
-                if (InvokeRepeatCall(repeatCallData))
-                {
-                    if (repeatCallData.OnFinish != null)
-                        repeatCallData.OnFinish.Invoke();
-                    yield break;
-                }
 
-                repeat:
+            while (!InvokeRepeatCall(repeatCallData))
+            {
                 yield return null;
 
                 if (repeatCallData.RepeatFramer > -1)
@@ -150,12 +135,6 @@ namespace callUtility
                     }
 
                     repeatCallData.RepeatFramer = repeatCallData.RepeatFrame;
-                    if (InvokeRepeatCall(repeatCallData))
-                    {
-                        if (repeatCallData.OnFinish != null)
-                            repeatCallData.OnFinish.Invoke();
-                        yield break;
-                    }
                 }
                 else if (repeatCallData.RepeatTimer > -1)
                 {
@@ -166,19 +145,15 @@ namespace callUtility
                     }
 
                     repeatCallData.RepeatTimer = repeatCallData.RepeatTime;
-                    if (InvokeRepeatCall(repeatCallData))
-                    {
-                        if (repeatCallData.OnFinish != null)
-                            repeatCallData.OnFinish.Invoke();
-                        yield break;
-                    }
                 }
                 else
                 {
                     throw new Exception();
                 }
-                goto repeat;
             }
+
+            if (repeatCallData.OnFinish != null)
+                repeatCallData.OnFinish.Invoke();
         }
 
         private static bool InvokeRepeatCall(RepeatCallData repeatCallData)

@@ -19,5 +19,7 @@ namespace callUtility
 
         public System.Action Action;
         public System.Action OnFinish;
+
+        public Coroutine Coroutine;
     }
 }

@@ -112,7 +112,7 @@ public static class GameServer
                 d["user"] = UserJson(u);
                 return Ok(d);
             case "user/index/find":
-                string key = HttpUtility.UrlDecode(f["key"] ?? "");
+                string key = f["key"] ?? "";
                 d["users"] = Arr(world.users.Where(x => x.id.ToString() == key || (key != "" && x.nick.Contains(key))).Select(UserJson));
                 return Ok(d);
             case "user/index/friend":
