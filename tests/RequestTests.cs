@@ -35,10 +35,10 @@ public class RequestTests : IClassFixture<GameServerProcess>
         int other = (int)Answer(UserRequest.Login(0, "device2", "test")).d["user"]["id"];
         Assert.Equal(me, (int)Answer(UserRequest.Info(me)).d["user"]["id"]);
 
-        var nick = Answer(UserRequest.Nick(me, "Ann & Bo+%"));
+        var nick = Answer(UserRequest.Nick(me, "Zoë & Co+50%/?"));
         Assert.True(nick.ok);
-        Assert.Equal("Ann & Bo+%", (string)nick.d["user"]["nick"]);
-        Assert.Equal(new[] { me }, Ids(Answer(UserRequest.Find("Bo+%")).d["users"]));
+        Assert.Equal("Zoë & Co+50%/?", (string)nick.d["user"]["nick"]);
+        Assert.Equal(new[] { me }, Ids(Answer(UserRequest.Find("Co+50%")).d["users"]));
         int[] friends = Ids(Answer(UserRequest.Friend(me)).d["users"]);
         Assert.Contains(other, friends);
         Assert.DoesNotContain(me, friends);
