@@ -49,7 +49,7 @@ namespace callUtility
 
             if (Application.isPlaying)
             {
-                var coroutine = Start(repeatCallData);
+                var coroutine = StartCalls(repeatCallData);
 
                 if (coroutine != null)
                 {
@@ -64,7 +64,7 @@ namespace callUtility
         }
 
         // Starts (or, on Resume, starts again) the calls of repeatCallData; its coroutine is the one that Pause stops.
-        private static Coroutine Start(RepeatCallData repeatCallData)
+        private static Coroutine StartCalls(RepeatCallData repeatCallData)
         {
             repeatCallData.RepeatFramer = repeatCallData.RepeatFrame;
             repeatCallData.RepeatTimer = repeatCallData.RepeatTime;
@@ -91,7 +91,7 @@ namespace callUtility
             {
                 var coroutine = (Coroutine)obj;
                 var repeatCallData = RepeatCallDataDictionary[coroutine];
-                Start(repeatCallData);
+                StartCalls(repeatCallData);
             }
         }
 
