@@ -314,6 +314,12 @@ public class ComponentTests : IDisposable
         single.RestartForward();
         Step(10);
         Assert.Equal(new[] { 11f, 2f }, new[] { x, finishes });
+        single.StartBackward();
+        Step(2);
+        single.Pause(PauseStyle.StepFinished);
+        Step(10);
+        Assert.True(single.Resume());
+        Assert.Equal(new[] { 0f, 3f }, new[] { x, finishes });
     }
 
     [Fact]
@@ -376,6 +382,9 @@ public class ComponentTests : IDisposable
         Assert.Equal(new[] { 0.4f, 0.3f }, new[] { label.color.a, material.GetFloat("_Alpha") });
         alpha.UpdateByChild();  // from the children's present values
         Assert.Equal(0.2f, label.color.a, 4);
+        alpha.RemoveChild(material);
+        alpha.AddChild(material, "_Alpha");
+        alpha.AddParent(material, "_Alpha");
 
         ColorGroup colors = new ColorGroup();
         go.GetComponent<Image>().color = new Color(1, 0.5f, 1, 1);
@@ -383,11 +392,16 @@ public class ComponentTests : IDisposable
         colors.AddChild(label);
         colors.UpdateByParent();
         Assert.Equal(new Color(0.5f, 0.5f, 1, 0.2f), label.color);
+        colors.AddChild(material, "_Color");
+        colors.RemoveChild(material);
+        colors.AddParent(material, "_Color");
     }
 
     [Fact]
     public void CallUtilityRepeatsWaitsAndRunsAtFrameEnd()
     {
+        var pending = (System.Collections.IDictionary)typeof(RepeatCall).GetField("RepeatCallDataDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        int before = pending.Count;
         int calls = 0, finished = 0;
         RepeatCall.Call(new RepeatCallData { RepeatFrame = 2, InvokeCount = 3, Action = () => calls++, OnFinish = () => finished++ });
         Step(3);
@@ -418,6 +432,8 @@ public class ComponentTests : IDisposable
         RepeatCall.Resume(four);
         Step(20);
         Assert.Equal(4, counted);  // the count goes on from where it was paused
+        RepeatCall.Pause(endless);
+        Assert.Equal(before + 1, pending.Count);  // the finished calls are let go, the paused one is kept
 
         bool ready = false, done = false, ended = false;
         WhileCall.Call(() => done = true, () => ready);

@@ -26,6 +26,20 @@ public class UtilityTests
         EngineHost.Step(30);
         Assert.Equal(10f, seen);
         Assert.False(calc.IsPlaying);
+
+        var linear = animUtility.AnimManager.CreateCalculator(0.1f, 0f, 10f, animUtility.Curve.Linear);
+        linear.Setter.AddListener(v => seen = v);
+        linear.StartForward();
+        EngineHost.Step(2);
+        Assert.True(linear.StartBackward(0.02f));   // turned 0.02 s into the way back
+        Assert.Equal(8f, seen, 3);
+        var instant = animUtility.AnimManager.CreateCalculator(0f, 0f, 10f, animUtility.Curve.Linear);
+        float now = -1;
+        instant.Setter.AddListener(v => now = v);
+        instant.StartForward();
+        Assert.Equal(0f, now);
+        EngineHost.Step(1);
+        Assert.Equal(10f, now);
     }
 
     [Fact]

@@ -32,7 +32,7 @@ namespace animUtility {
 		public void AddParent(Material parent, string property) {
 			Blenderer.AddParent(parent, () => { return parent.GetFloat(property); });
 			ParentMaterials.Add(parent);
-			MaterialProperties.Add(parent, property);
+			MaterialProperties[parent] = property;
 		}
 		public void AddParent(TextMesh parent) {
 			Blenderer.AddParent(parent, () => { return parent.color.a; });
@@ -81,7 +81,7 @@ namespace animUtility {
 		public void AddChild(Material child, string property) {
 			Blenderer.AddChild(child, () => { return child.GetFloat(property); });
 			ChildMaterials.Add(child);
-			MaterialProperties.Add(child, property);
+			MaterialProperties[child] = property;
 		}
 		public void AddChild(TextMesh child) {
 			Blenderer.AddChild(child, () => { return child.color.a; });

@@ -131,7 +131,7 @@ namespace animUtility
             {
                 AnimManager.AddForwardCalculator(this);
                 Timer = time;                
-                Progress = Timer / Duration;
+                Progress = Duration > 0 ? Timer / Duration : 0;
             }
             else if (Direction == Direction.Forward)
             {
@@ -153,7 +153,7 @@ namespace animUtility
                 else
                 {
                     Timer = time;
-                    Progress = Timer / Duration;
+                    Progress = Duration > 0 ? Timer / Duration : 0;
                 }
             }            
             this.Direction = Direction.Forward;
@@ -253,7 +253,7 @@ namespace animUtility
             {
                 AnimManager.AddBackwardCalculator(this);
                 Timer = Duration - time;
-                Progress = Timer / Duration;
+                Progress = Duration > 0 ? Timer / Duration : 1;
             }
             else if (Direction == Direction.Forward)
             {
@@ -270,8 +270,8 @@ namespace animUtility
                 }
                 else
                 {
-                    Timer = time;
-                    Progress = Timer / Duration;
+                    Timer = Duration - time;
+                    Progress = Duration > 0 ? Timer / Duration : 1;
                 }                                
             }
             else if (Direction == Direction.Backward)

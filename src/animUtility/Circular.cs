@@ -39,7 +39,7 @@ namespace animUtility
             if (angle < 0)
                 angle += degreeCircle;
 
-            if (angle == 0)
+            if (angle == 0 || angle == degreeCircle)
                 return center + new Vector2(0, radius);
 
             if (angle > 0 && angle < straightAngle / 2)

@@ -30,7 +30,7 @@ namespace animUtility {
 		public void AddParent(Material parent, string property) {
 			Blenderer.AddParent(parent, () => { return parent.GetColor(property); });
 			ParentMaterials.Add(parent);
-			MaterialProperties.Add(parent, property);
+			MaterialProperties[parent] = property;
 		}
 		public void AddParent(TextMesh parent) {
 			Blenderer.AddParent(parent, () => { return parent.color; });
@@ -71,7 +71,7 @@ namespace animUtility {
 		public void AddChild(Material child, string property) {
 			Blenderer.AddChild(child, () => { return child.GetColor(property); });
 			ChildMaterials.Add(child);
-			MaterialProperties.Add(child, property);
+			MaterialProperties[child] = property;
 		}
 		public void AddChild(TextMesh child) {
 			Blenderer.AddChild(child, () => { return child.color; });

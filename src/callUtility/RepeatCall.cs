@@ -51,7 +51,7 @@ namespace callUtility
             {
                 var coroutine = StartCalls(repeatCallData);
 
-                if (coroutine != null)
+                if (coroutine != null && repeatCallData.InvokeCounter > 0)
                 {
                     RepeatCallDataDictionary.Add(coroutine, repeatCallData);
                 }
@@ -73,7 +73,7 @@ namespace callUtility
 
         public static void Pause(object obj)
         {
-            if (obj == null)
+            if (obj == null || !RepeatCallDataDictionary.ContainsKey((Coroutine)obj))
                 return;
 
             if (Application.isPlaying)
@@ -84,7 +84,7 @@ namespace callUtility
         }
         public static void Resume(object obj)
         {
-            if (obj == null)
+            if (obj == null || !RepeatCallDataDictionary.ContainsKey((Coroutine)obj))
                 return;
 
             if (Application.isPlaying)
@@ -151,6 +151,13 @@ namespace callUtility
                     throw new Exception();
                 }
             }
+
+            foreach (var pair in RepeatCallDataDictionary)
+                if (pair.Value == repeatCallData)
+                {
+                    RepeatCallDataDictionary.Remove(pair.Key);
+                    break;
+                }
 
             if (repeatCallData.OnFinish != null)
                 repeatCallData.OnFinish.Invoke();
