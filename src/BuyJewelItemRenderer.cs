@@ -85,6 +85,7 @@ public class BuyJewelItemRenderer : ItemRenderer
         else
         {
             updateTime = false;
+            data = data;
         }
 
         descTxt.text = descStr;

@@ -55,7 +55,7 @@ public class CardConfigManager : ConfigManager
 		{
 			List<CardData> cardList = GetCardListBySort(CardData.Sort.Basic);
 			string newId = cardList.GetRandom().id;
-			while (exceptList.Contains(newId))
+			while (exceptList.Contains(newId) && cardList.Exists(c => !exceptList.Contains(c.id)))
 			{
 				newId = cardList.GetRandom().id;
 			}

@@ -158,11 +158,12 @@ public class ConversationPanel : Panel {
 	private void CloseComplete() {
 		leftChar.SetWitch (null);
 		rightChar.SetWitch (null);
+		CallBackUtil.SimpleCallBack callBack = this.callBack;
+		this.callBack = null;
+		Disable ();
 		if (callBack != null) {
 			callBack ();
-			callBack = null;
 		}
-		Disable ();
 	}
 
 	public static ConversationPanel Create(List<ConversationData> list,CallBackUtil.SimpleCallBack callBack) {

@@ -77,7 +77,7 @@ public class JsonUtil
 
 	public static string ToString(JsonData data, string key)
 	{
-		if (ContainKey(data, key)) return data[key].ToString();
+		if (ContainKey(data, key) && data[key] != null) return data[key].ToString();
 		return string.Empty;
 	}
 }

@@ -208,7 +208,7 @@ public static class ListExtension
         int safeCount = 0;
         while (true)
         {
-            if (safeCount++ > list.Count * 1000)
+            if (safeCount++ >= list.Count * 1000)
             {
                 Debug.LogError("Crushed");
 
@@ -905,13 +905,14 @@ public static class ListExtension
 
                 if (comparer(t0, t1))
                 {
+                    matches.Add(new List<T> { t0, t1 });
+
                     if (remove)
                     {
-                        list0.RemoveAt(i);
+                        list0.RemoveAt(i--);
                         list1.RemoveAt(j);
+                        break;
                     }
-
-                    matches.Add(new List<T> { t0, t1 });
                 }
             }
         }

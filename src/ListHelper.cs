@@ -3,7 +3,7 @@
  * instead of destroying them. FillList hands data to the children in order and hides the surplus.
  * AddToList adds one row at the end or the front, and recycles an existing row once the limit is
  * reached. Remove hides the row holding a given value and moves it to the end. AddToScrollChatList
- * recycles the first child only when it is inactive.
+ * recycles the first child when it is inactive or the limit is reached.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -49,14 +49,16 @@ public class ListHelper {
     public static void AddToList<T>(Transform container, T data, ItemRenderer itemRenderer, int limit = int.MaxValue, Order order = Order.ASC)
     {
         ItemRenderer renderer = null;
-        // At the limit no row is created. ASC recycles the first child and moves it to the end;
-        // DESC recycles the last child and moves it to the front. With limit 50 in ASC order, row
+        // At the limit no row is created. ASC recycles the first child and moves it to the end,
+        // unless the last child is a row hidden by Remove, which it takes instead; DESC recycles the
+        // last child and moves it to the front. With limit 50 in ASC order and no hidden row, row
         // 0 takes the new data and becomes row 49.
         if (container.childCount >= limit)
         {
             if (order == Order.ASC)
             {
-                renderer = container.GetChild(0).GetComponent<ItemRenderer>();
+                Transform last = container.GetChild(container.childCount - 1);
+                renderer = (last.gameObject.activeSelf ? container.GetChild(0) : last).GetComponent<ItemRenderer>();
             }
             else
             {
@@ -84,9 +86,9 @@ public class ListHelper {
     public static void AddToScrollChatList<T>(Transform container, T data, ItemRenderer itemRenderer, int limit = int.MaxValue)
     {
         // The container needs at least one child. The first child is moved to the end and reused
-        // only when it is inactive; otherwise a new clone is added.
+        // when it is inactive or the container is at the limit; otherwise a new clone is added.
         ItemRenderer renderer = container.GetChild(0).GetComponent<ItemRenderer>();
-        if (!renderer.gameObject.activeSelf) {
+        if (!renderer.gameObject.activeSelf || container.childCount >= limit) {
             renderer.transform.SetAsLastSibling();
         } else {
             renderer = Object.Instantiate(itemRenderer.gameObject).GetComponent<ItemRenderer>();

@@ -34,7 +34,7 @@ public class MD5Util
 	{
 		try
 		{
-			FileStream file = File.Open(filePath, FileMode.Open);
+			FileStream file = File.Open(filePath, FileMode.Open, FileAccess.Read);
 			int len = (int)file.Length;
 			Byte[] buffer = new Byte[len];
 			file.Read(buffer, 0, len);

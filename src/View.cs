@@ -62,6 +62,7 @@ public class View : DGUI
     {
         // The object stays active while the Hide clip plays and is deactivated only in
         // OnHideComplete.
+        OnWillHide();
         Animator anim = GetComponent<Animator>();
         if (anim != null)
         {

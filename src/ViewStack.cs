@@ -53,6 +53,7 @@ public class ViewStack : View
             {
                 bool visible = i == value;
                 View view = viewArr[i];
+                if (view == null) continue;
                 view.visible = visible;
                 if (visible)
                 {

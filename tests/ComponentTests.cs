@@ -115,6 +115,11 @@ public class ComponentTests : IDisposable
         Step(11);
         Assert.Equal(new[] { true, false, true }, active());
         Assert.Equal("Textures/ChestIcon/2", GameUI.GetChestIcon(2).name);
+
+        ViewStack stack = EngineHost.AddToScene("Stack: ViewStack\n  A: View\n  Plain:\n  B: View").GetComponent<ViewStack>();
+        stack.viewIndex = 2;
+        Assert.Equal(new[] { false, true }, new[] { stack.transform.Find("A").gameObject.activeSelf, stack.transform.Find("B").gameObject.activeSelf });
+        Assert.Equal("B", stack.currentView.name);
     }
 
     [Fact]

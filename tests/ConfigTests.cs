@@ -32,6 +32,10 @@ public class ConfigTests
         Assert.Equal(CardData.Camp.Neutral, cards.GetData("card301").camp);
         Assert.Equal(CardData.Camp.Guild, cards.GetData("card101").camp);
         Assert.True(cards.GetCardListBySort(CardData.Sort.Basic).Count >= 10);
+        List<string> basic = cards.GetCardListBySort(CardData.Sort.Basic).Select(b => b.id).ToList();
+        var drop = System.Threading.Tasks.Task.Run(() => cards.GetChestItemId("all", basic));
+        Assert.True(drop.Wait(5000));   // a chest that already holds every basic card still drops one of them
+        Assert.Contains(drop.Result, basic);
         Assert.Null(cards.GetData("nope"));
     }
 

@@ -47,6 +47,11 @@ public class TutorialTests : IClassFixture<GameServerProcess>, IDisposable
         panel.OnClick();
         Assert.Equal(2, calls);
         Assert.False(panel.gameObject.activeSelf);
+        ConversationManager.CheckOpportune(ConversationData.Opportune.Tutorial, "1", () => ConversationManager.CheckOpportune(ConversationData.Opportune.Tutorial, "1", () => calls++));
+        for (int i = 0; i < 6; i++) panel.OnClick();
+        Assert.True(panel.gameObject.activeSelf);   // the talk that the end of the first one starts
+        for (int i = 0; i < 6; i++) panel.OnClick();
+        Assert.Equal(3, calls);
     }
 
     [Fact]

@@ -134,7 +134,7 @@ public class UtilityTests
     [Fact]
     public void JsonUtilReadsNumbersFromNumberOrString()
     {
-        JsonData data = JsonMapper.ToObject("{\"n\":12,\"s\":\"34\",\"bad\":\"x\",\"f\":1.5}");
+        JsonData data = JsonMapper.ToObject("{\"n\":12,\"s\":\"34\",\"bad\":\"x\",\"f\":1.5,\"none\":null}");
         Assert.Equal(new[] { 12d, 34d, 1.5d }, new[] { JsonUtil.ToDouble(data, "n"), JsonUtil.ToDouble(data, "s"), JsonUtil.ToDouble(data, "f") });
         Assert.Equal(12, JsonUtil.ToInt(data, "n"));
         Assert.Equal(34, JsonUtil.ToInt(data, "s"));
@@ -142,6 +142,7 @@ public class UtilityTests
         Assert.Equal(0, JsonUtil.ToInt(data, "missing"));
         Assert.False(JsonUtil.ContainKey(JsonMapper.ToObject("[1]"), "n"));
         Assert.False(JsonUtil.ContainKey(null, "n"));
+        Assert.Equal(new[] { "34", "" }, new[] { JsonUtil.ToString(data, "s"), JsonUtil.ToString(data, "none") });
     }
 
     [Fact]
@@ -155,11 +156,17 @@ public class UtilityTests
     }
 
     [Fact]
-    public void ListRollMovesTheFrontToTheBack()
+    public void ListExtensionRollsPicksAndMatches()
     {
         var list = new System.Collections.Generic.List<int> { 1, 2, 3 };
         Assert.Equal(2, list.Roll());
         Assert.Equal(new[] { 2, 3, 1 }, list);
+        Assert.Equal(0, new System.Collections.Generic.List<int>().GetRandom(n => true));
+        var mine = new System.Collections.Generic.List<int> { 1, 2, 3 };
+        var theirs = new System.Collections.Generic.List<int> { 3, 2, 3 };
+        Assert.Equal(2, mine.GetMatchesList(theirs, (a, b) => a == b, true).Count);
+        Assert.Equal(new[] { 1 }, mine);
+        Assert.Equal(new[] { 3 }, theirs);
     }
 
     [Fact]
