@@ -49,7 +49,7 @@ public class AIMoveData
     public Tile target;
 
     //距离
-    public int step;
+    public int step = int.MaxValue;
 
     public AIMoveData() { }
 

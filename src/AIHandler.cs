@@ -27,13 +27,12 @@ public class AISkillChecker {
 		if(skill.NeedSelectCrystal()) {
 			var max = Mathf.Min(player.crystal, 9);
 
-			var ranCrystal = Random.Range(1, max);
+			var ranCrystal = Random.Range(1, max + 1);
 			skill.crystal = ranCrystal;
-		} else {
-			if(player.crystal < skill.crystal) {
-				data.skillData.state = AISkillData.State.CantSkill;
-				return true;
-			}
+		}
+		if(player.crystal < skill.crystal) {
+			data.skillData.state = AISkillData.State.CantSkill;
+			return true;
 		}
 
 		data.skillData.skill = skill;
@@ -174,7 +173,7 @@ public class AIMoveChecker {
 
 		data.moveData.target = GetMoveTile(card, battleController);
 		data.moveData.state = data.moveData.target == null ? AIMoveData.State.NoMove : AIMoveData.State.CloseTo;
-		if(step > 0) {
+		if(data.moveData.target != null) {
 			data.moveData.step = step;
 		}
 		return true;
@@ -196,6 +195,7 @@ public class AIMoveChecker {
 		while(open.Count > 0) {
 			var data = open[0];
 			open.RemoveAt(0);
+			step = data.step + 1;
 
 			childTileList.Clear();
 			childTileList.Add(data.tile.top);
@@ -219,7 +219,6 @@ public class AIMoveChecker {
 					break;
 				}
 			}
-			step++;
 		}
 		return null;
 	}

@@ -28,7 +28,7 @@ public class BuffFlipCardHandler : BuffHandler
             int count = buff.GetIntValue();
             GridMap gridMap = battleController.GetGridMap();
             List<Tile> list = gridMap.GetReverseCardTileList();
-            List<Tile> randomList = list.GetRangeRandom(2);
+            List<Tile> randomList = list.GetRangeRandom(count);
             for (int i = 0; i < randomList.Count; i++)
             {
                 Tile tile = randomList[i];

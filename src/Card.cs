@@ -136,6 +136,7 @@ public class Card : MonoBehaviour
 		m_CardInfo = cardInfo;
 		SetPositive(false);
 		Enable();
+		state = State.Normal;
 
 		if (cardInfo != null)
 		{

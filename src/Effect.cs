@@ -103,7 +103,7 @@ public class Effect : MonoBehaviour
                 break;
             case EffectData.EffectType.MissleMove:
                 this.updateDelegate = MissleMove;
-                this.speed = 0f;
+                this.speed = this.speedAcc == 0f ? this.maxSpeed : 0f;
                 this.negSpeed = data.speed;
                 this.negForward = (transform.position - target.transform.position).normalized;
 

@@ -79,6 +79,8 @@ public class BattleTests : IDisposable
         Assert.Contains(neutral, me.cardList);
         Assert.Equal(2, me.turnCount);
         Assert.Equal(2, me.crystal);                        // 1 by the flip's MCFly, 1 for the new turn
+        var tip = (BattleTurnTip)typeof(BattleTurnTip).GetField("currentPanel", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.Equal(Language.GetStr("Battle", "myTurnTip"), tip.titleTxt.text);   // the tip of the turn given back
     }
 
     [Fact]
@@ -104,6 +106,24 @@ public class BattleTests : IDisposable
         Assert.Null(At(10));
         Assert.Contains(target.cardInfo, bc.GetPlayer(Player.Side.Enemy).deadCardList);
         Assert.Equal(2, bc.GetPlayer(Player.Side.Self).crystal);   // 5 - 4 for card008's attack, 1 for the new turn
+    }
+
+    [Fact]
+    public void AMissileThatDoesNotSpeedUpFliesAtItsTopSpeed()
+    {
+        EffectData missile = ConfigHelper.GetManager<EffectManager>().GetData("AttackMissile");
+        float acc = missile.acc;
+        missile.acc = 0;
+        try
+        {
+            Start(5, 6, 11);                                // card003 (atk 2, a missile) by card104 (hp 3)
+            Drag(6, 11);
+            Assert.Equal(1, At(11).hp);
+        }
+        finally
+        {
+            missile.acc = acc;
+        }
     }
 
     [Fact]
@@ -148,6 +168,33 @@ public class BattleTests : IDisposable
         Assert.True(weak.IsDead());
         Assert.Equal(strong.maxHp, strong.hp);
         Assert.Equal(Player.Side.Self, bc.GetActionPlayer().side);
+    }
+
+    [Fact]
+    public void TheAIMovesItsMovableCardAndNotTheImprintThatCannotMove()
+    {
+        Start(0, 5, 15, 16);                                // card008; card103 behind a free tile, the imprint card107 beside it
+        At(10).hp = 0;
+        Run(50);
+        Card mover = At(15);
+        bc.GetPlayer(Player.Side.Enemy).maxAp = 1;
+        bc.SetTurn(Player.Side.Enemy);
+        Run(300);
+        Assert.Same(mover, At(10));
+        Assert.Equal(Player.Side.Self, bc.GetActionPlayer().side);
+    }
+
+    [Fact]
+    public void TheAIChoosesAnXFromOneToAllItsCrystalsAndNoXWithoutCrystals()
+    {
+        Start(0, 7, 12);                                    // card006: skill 4, X crystals; card101 to hit
+        var checker = new AISkillChecker();
+        var ai = new AIData { owner = At(7) };
+        Assert.True(checker.Check(ai, bc));
+        Assert.Equal(AISkillData.State.CantSkill, ai.skillData.state);
+        bc.GetPlayer(Player.Side.Self).crystalOrigin = 2;
+        var chosen = Enumerable.Range(0, 20).Select(i => { checker.Check(new AIData { owner = At(7) }, bc); return At(7).skill.crystal; });
+        Assert.Equal(new[] { 1, 2 }, chosen.Distinct().OrderBy(x => x));
     }
 
     [Fact]

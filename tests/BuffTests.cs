@@ -160,6 +160,7 @@ public class BuffTests : IDisposable
     {
         Jewels("j1", "j1", "j4", "j4", "j4", "j4", "j5", "j5");  // heal, insight, extra MC: rates 1000, 1200, 1200
         Assert.Equal(new[] { 1000, 1200, 1200 }, self.hero.GetBuffList().Select(b => b.rate));
+        self.hero.GetBuffList()[1].extra = "3";             // insight flips as many cards as its value (2 in the data)
         self.hero.hp = 2;
         bc.SetTurn(Player.Side.Enemy);
         buffs.EffectBuff(BuffData.Opportune.TurnBegin, bc);     // MyTurn buffs: not on the guild's turn
@@ -167,7 +168,7 @@ public class BuffTests : IDisposable
         Run(300);                                           // the guild passes; the player's turn begins
         Assert.Equal(Player.Side.Self, bc.GetActionPlayer().side);
         Assert.Equal(3, self.hero.hp);                      // Heal 1
-        Assert.Equal(3, bc.GetGridMap().GetReverseCardTileList().Count);   // FlipCard other: two
+        Assert.Equal(2, bc.GetGridMap().GetReverseCardTileList().Count);   // FlipCard other: three
         Assert.Equal(1, self.crystalExtra);                 // GetExtraMC 1
         buffs.EffectBuff(BuffData.Opportune.ActionEnd, bc); // not their opportune
         Assert.Equal(3, self.hero.hp);
