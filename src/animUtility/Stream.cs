@@ -332,19 +332,19 @@ namespace animUtility
         {
             var oneIteration = currentUpdateInterface.UpdateForward(deltaTime);
 
-            var hasNext = false;
+            var isFinish = false;
             if (oneIteration)
             {
                 OnFinishStepForward.Invoke();
                 OnFinishStep.Invoke();
 
                 if (PauseStyle == PauseStyle.None)
-                    hasNext = StartNextForward();
+                    isFinish = StartNextForward();
                 else
                     return AnimManager.RemoveForwardStream(this);
             }
 
-            if (hasNext)
+            if (isFinish)
             {
                 FinishForward();
                 return true;
@@ -462,19 +462,19 @@ namespace animUtility
         {
             var oneIteration = currentUpdateInterface.UpdateBackward(deltaTime);
 
-            var hasNext = false;
+            var isFinish = false;
             if (oneIteration)
             {
                 OnFinishStepBackward.Invoke();
                 OnFinishStep.Invoke();
 
                 if (PauseStyle == PauseStyle.None)
-                    hasNext = StartPreviousBackward();
+                    isFinish = StartPreviousBackward();
                 else
                     return AnimManager.RemoveBackwardStream(this);
             }
 
-            if (hasNext)
+            if (isFinish)
             {
                 FinishBackward();
                 return true;
