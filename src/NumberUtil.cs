@@ -69,8 +69,8 @@ public class NumberUtil
 	/// <param name="step">每次值+/-上这个数异速改变</param>
 	public static float getCloseToTargetAngle(float origin, float target, float step)
 	{
-		origin = NumberUtil.corverAngleBetween(origin, -180f, 180f);
-		target = NumberUtil.corverAngleBetween(target, -180f, 180f);
+		origin = NumberUtil.convertAngleBetween(origin, -180f, 180f);
+		target = NumberUtil.convertAngleBetween(target, -180f, 180f);
 		float dis = Mathf.Abs(target - origin);
 		if (dis <= step || dis >= 360 - step)
 		{
@@ -107,7 +107,7 @@ public class NumberUtil
 	/// <summary>
 	/// 把角度控制在-180~180之间,将角度修正到min~max之间
 	/// </summary>
-	public static float corverAngleBetween(float angle, float min, float max)
+	public static float convertAngleBetween(float angle, float min, float max)
 	{
 		if (angle < min)
 		{
