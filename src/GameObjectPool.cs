@@ -88,7 +88,7 @@ public class GameObjectPool
         {
             return null;
         }
-        GameObject goNew = GameObject.Instantiate(goTemplate) as GameObject;
+        GameObject goNew = GameObject.Instantiate(goTemplate);
         // Adding this component ties the pool entry to the object's life: its Awake keeps the
         // object across scene loads and its OnDestroy unregisters it.
         GameObjectPoolInfo poolInfo = goNew.AddComponent<GameObjectPoolInfo>();

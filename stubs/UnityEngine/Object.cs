@@ -14,8 +14,8 @@ namespace UnityEngine
 
         public string name
         {
-            get { Component c = this as Component; return c != null ? ((Object)c.gameObject).m_Name : m_Name; }
-            set { Component c = this as Component; if (c != null) ((Object)c.gameObject).m_Name = value; else m_Name = value; }
+            get { Component c = this as Component; return c != null ? c.gameObject.m_Name : m_Name; }
+            set { Component c = this as Component; if (c != null) c.gameObject.m_Name = value; else m_Name = value; }
         }
 
         internal Object Copy() { Object o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
