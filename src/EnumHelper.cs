@@ -10,7 +10,6 @@ public class EnumHelper
     {
         // code is a position in the order of the values, not a numeric value: with values 1, 2 and
         // 4, code 1 gives the member worth 2. A code out of range throws.
-        T val = (T)System.Enum.GetValues(typeof(T)).GetValue(code);
-        return val;
+        return (T)System.Enum.GetValues(typeof(T)).GetValue(code);
     }
 }

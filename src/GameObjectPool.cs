@@ -38,8 +38,7 @@ public class GameObjectPool
 
     public static GameObject Instantiate(string path, Transform parent = null)
     {
-        GameObject poolItem = GetFromCache(path, parent);
-        return poolItem;
+        return GetFromCache(path, parent);
     }
 
     static GameObject GetFromCache(string path, Transform parent = null)
@@ -77,8 +76,7 @@ public class GameObjectPool
         }
         // With nothing free for this path a new clone is made, which is null if the prefab cannot
         // be loaded.
-        val = Create(path, parent);
-        return val;
+        return Create(path, parent);
     }
 
     static GameObject Create(string path, Transform parent = null)

@@ -130,32 +130,28 @@ namespace animUtility
         {
             if (parameter == null)
                 parameter = new CurveParameter();
-            IntegerCalculator c = new IntegerCalculator(duration, origin, destination, curve, parameter);
-            return c;
+            return new IntegerCalculator(duration, origin, destination, curve, parameter);
         }
         public static FloatCalculator CreateCalculator(float duration, float origin, float destination, 
             Curve curve = Curve.QuadraticEaseOut, CurveParameter parameter = null)
         {
             if (parameter == null)
                 parameter = new CurveParameter();
-            FloatCalculator c = new FloatCalculator(duration, origin, destination, curve, parameter);
-            return c;
+            return new FloatCalculator(duration, origin, destination, curve, parameter);
         }
         public static ColorCalculator CreateCalculator(float duration, Color origin, Color destination, 
             Curve curve = Curve.QuadraticEaseOut, CurveParameter parameter = null)
         {
             if (parameter == null)
                 parameter = new CurveParameter();
-            ColorCalculator c = new ColorCalculator(duration, origin, destination, curve, parameter);
-            return c;
+            return new ColorCalculator(duration, origin, destination, curve, parameter);
         }
         public static VectorCalculator CreateCalculator(float duration, Vector4 origin, Vector4 destination,
             Curve curve = Curve.QuadraticEaseOut, CurveParameter parameter = null)
         {
             if (parameter == null)
                 parameter = new CurveParameter();
-            VectorCalculator c = new VectorCalculator(duration, origin, destination, curve, parameter);
-            return c;
+            return new VectorCalculator(duration, origin, destination, curve, parameter);
         }
 
 

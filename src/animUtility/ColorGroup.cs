@@ -108,40 +108,33 @@ namespace animUtility {
 		//親の値から子の値を変更
 		public void UpdateByParent() {
 			foreach (Graphic child in ChildGraphics) {
-				Color color = Blenderer.GetBlendByParent(child);
-				child.color = color;
+				child.color = Blenderer.GetBlendByParent(child);
 			}
 			foreach (Material child in ChildMaterials) {
 				string property = MaterialProperties[child];
-				Color color = Blenderer.GetBlendByParent(child);
-				child.SetColor(property, color);
+				child.SetColor(property, Blenderer.GetBlendByParent(child));
 			}
 			foreach (TextMesh child in ChildTextMeshes) {
-				Color color = Blenderer.GetBlendByParent(child);
-				child.color = color;
+				child.color = Blenderer.GetBlendByParent(child);
 			}
 			foreach (SpriteRenderer child in ChildSprites) {
-				Color color = Blenderer.GetBlendByParent(child);
-				child.color = color;
+				child.color = Blenderer.GetBlendByParent(child);
 			}
 		}
 		//子の値を基準に子の値を変更
 		public void UpdateByChild() {
 			foreach (Graphic child in ChildGraphics) {
-				Color color = Blenderer.GetBlendByChild(child);
-				child.color = color;
+				child.color = Blenderer.GetBlendByChild(child);
 			}
 			foreach (Material child in ChildMaterials) {
 				string property = MaterialProperties[child];
 				child.SetColor(property, Blenderer.GetBlendByChild(child));
 			}
 			foreach (TextMesh child in ChildTextMeshes) {
-				Color color = Blenderer.GetBlendByChild(child);
-				child.color = color;
+				child.color = Blenderer.GetBlendByChild(child);
 			}
 			foreach (SpriteRenderer child in ChildSprites) {
-				Color color = Blenderer.GetBlendByChild(child);
-				child.color = color;
+				child.color = Blenderer.GetBlendByChild(child);
 			}
 		}
 	}
