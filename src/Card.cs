@@ -91,7 +91,7 @@ public class Card : MonoBehaviour
 	protected List<Buff> buffList;
 
 	bool _moveEnabled = true;
-	bool _atkEndabled = true;
+	bool _atkEnabled = true;
 	bool _skillEnabled = true;
 	bool _actionEnabled = true;
 
@@ -160,7 +160,7 @@ public class Card : MonoBehaviour
 		maxHp = hp = hpLimit > 0 ? Mathf.Min(hpLimit, cardData.hp) : cardData.hp;
 		atk = cardData.atk;
 
-		_moveEnabled = _atkEndabled = _skillEnabled = _actionEnabled = true;
+		_moveEnabled = _atkEnabled = _skillEnabled = _actionEnabled = true;
 		skill = ConfigHelper.GetManager<SkillManager>().CreateSkill(this, cardData.skill);
 		crystalText.text = skill != null ? skill.crystalStr : string.Empty;
 		crystalNoneImg.gameObject.SetActive(skill == null);
@@ -593,11 +593,11 @@ public class Card : MonoBehaviour
 	{
 		set
 		{
-			_atkEndabled = value;
+			_atkEnabled = value;
 		}
 		get
 		{
-			return _atkEndabled && _actionEnabled;
+			return _atkEnabled && _actionEnabled;
 		}
 	}
 
