@@ -4,7 +4,7 @@ using UnityEngine;
 public class GridMap
 {
 	public const int SELF_HERO_TILE_INDEX = -1;
-	public const int ENMEY_HERO_TILE_INDEX = -2;
+	public const int ENEMY_HERO_TILE_INDEX = -2;
 
 	List<Card> uninfoCardList;
 	List<Tile> tileList;
@@ -51,7 +51,7 @@ public class GridMap
 
 		enemyHeroTile = new Tile(this);
 		enemyHeroTile.col = int.MinValue;
-		enemyHeroTile.row = ENMEY_HERO_TILE_INDEX;
+		enemyHeroTile.row = ENEMY_HERO_TILE_INDEX;
 	}
 
 	public Tile GetTile(int index)
@@ -60,7 +60,7 @@ public class GridMap
 		{
 			return selfHeroTile;
 		}
-		if (index == ENMEY_HERO_TILE_INDEX)
+		if (index == ENEMY_HERO_TILE_INDEX)
 		{
 			return enemyHeroTile;
 		}
@@ -84,7 +84,7 @@ public class GridMap
 			{
 				return selfHeroTile;
 			}
-			if (row == ENMEY_HERO_TILE_INDEX)
+			if (row == ENEMY_HERO_TILE_INDEX)
 			{
 				return enemyHeroTile;
 			}
