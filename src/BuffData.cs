@@ -27,7 +27,7 @@ public class BuffData : ConfigData {
 		CreateComplete,		// 當出現完成時
 		UseMC,				// 當使用MC時
 		ActionEnd,			// 當行動結束時
-		SheildHit,			// 當被攻撃時
+		ShieldHit,			// 當被攻撃時
 		Destroy,			// 當目標卡片被摧毀時
 	}
 
