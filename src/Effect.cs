@@ -101,8 +101,8 @@ public class Effect : MonoBehaviour
             case EffectData.EffectType.LineMove:
                 this.updateDelegate = LineMove;
                 break;
-            case EffectData.EffectType.MissleMove:
-                this.updateDelegate = MissleMove;
+            case EffectData.EffectType.MissileMove:
+                this.updateDelegate = MissileMove;
                 this.speed = this.speedAcc == 0f ? this.maxSpeed : 0f;
                 this.negSpeed = data.speed;
                 this.negForward = (transform.position - target.transform.position).normalized;
@@ -156,7 +156,7 @@ public class Effect : MonoBehaviour
         }
     }
 
-    private void MissleMove()
+    private void MissileMove()
     {
         Vector3 dir = (this.target.transform.position - transform.position).normalized;
         this.negSpeed = Mathf.MoveTowards(this.negSpeed, 0, speedAcc * GameTime.deltaTime);
@@ -234,7 +234,7 @@ public class Effect : MonoBehaviour
                 effect.target = null;
                 break;
             case EffectData.EffectType.LineMove:
-            case EffectData.EffectType.MissleMove:
+            case EffectData.EffectType.MissileMove:
                 effect.transform.position = originTrans.position;
                 effect.target = targetTrans;
                 effect.targetCard = targetTrans.GetComponent<Card>();
@@ -280,7 +280,7 @@ public class EffectData : ConfigData
     {
         NotMove,
         LineMove,
-        MissleMove,
+        MissileMove,
     }
     public enum EndHit
     {
@@ -336,7 +336,7 @@ public class EffectData : ConfigData
 
     public bool IsProgress()
     {
-        return effectType == EffectType.MissleMove || effectType == EffectType.LineMove;
+        return effectType == EffectType.MissileMove || effectType == EffectType.LineMove;
     }
 }
 

@@ -145,7 +145,7 @@ public class ConfigTests
             Assert.True(e.effectType != EffectData.EffectType.NotMove || e.duration > 0, id);
         }
         EffectData missile = effects.GetData("AttackMissile");
-        Assert.Equal(EffectData.EffectType.MissleMove, missile.effectType);
+        Assert.Equal(EffectData.EffectType.MissileMove, missile.effectType);
         Assert.Equal(EffectData.EndHit.YES, missile.endHit);
         Assert.Equal("Prefabs/Effects/AttackMissile", missile.path);
         Assert.InRange(missile.speed, 400f, 800f);
