@@ -41,7 +41,7 @@ public class BattleDragTip : MonoBehaviour {
 
     public void Show() {
         gameObject.SetActive(true);
-        HideDotDehind(0);
+        HideDotsBehind(0);
         Vector2 pos = endRectTrans.anchoredPosition;
         pos.x = 0;
         endRectTrans.anchoredPosition = pos;
@@ -82,10 +82,10 @@ public class BattleDragTip : MonoBehaviour {
             dotIndex++;
             tx += space;
         }
-        HideDotDehind(dotIndex);
+        HideDotsBehind(dotIndex);
     }
 
-    private void HideDotDehind(int index) {
+    private void HideDotsBehind(int index) {
         for (int i = index; i < trailContainer.childCount; i++) {
             Transform child = trailContainer.GetChild(i);
             if (!child.gameObject.activeSelf) {
