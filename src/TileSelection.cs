@@ -192,7 +192,7 @@ public class TileSelection : MonoBehaviour
 		return item;
     }
 
-	void DisableUnuseItem(int index)
+	void DisableUnusedItems(int index)
 	{
 		for (int i = index, n = transform.childCount; i < n; i++)
 		{
@@ -266,7 +266,7 @@ public class TileSelection : MonoBehaviour
 			++index;
 		}
 		selectionTileList.AddRange(tileList);
-		DisableUnuseItem(index);
+		DisableUnusedItems(index);
 		DisableOtherTile(battleController);
 	}
 
@@ -281,7 +281,7 @@ public class TileSelection : MonoBehaviour
 			++index;
 		}
 		selectionTileList.AddRange(tileList);
-		DisableUnuseItem(index);
+		DisableUnusedItems(index);
 		DisableOtherTile(battleController);
 	}
 
