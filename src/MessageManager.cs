@@ -48,9 +48,9 @@ public class MessageManager
         handlerDict.TryGetValue(msg.cmd, out handler);
         if (handler == null)
         {
-            string handerName = "Msg" + msg.cmd.ToString() + "Handler";
-            Debuger.Log("Create message hander : " + handerName);           
-            Type type = Type.GetType(handerName);
+            string handlerName = "Msg" + msg.cmd.ToString() + "Handler";
+            Debuger.Log("Create message hander : " + handlerName);           
+            Type type = Type.GetType(handlerName);
             if (type != null)
             {
                 handler = Activator.CreateInstance(type) as MessageHandler;
@@ -89,9 +89,9 @@ public class MessageManager
         Send(msg);
     }
 
-    public void SendSkillMessage(Skill skill, Tile targetTile, List<Tile> availiabeTileList)
+    public void SendSkillMessage(Skill skill, Tile targetTile, List<Tile> availableTileList)
     {
-        Message msg = MsgSkillHandler.CreateMessage(skill, targetTile, availiabeTileList, battleController);
+        Message msg = MsgSkillHandler.CreateMessage(skill, targetTile, availableTileList, battleController);
         Send(msg);
     }
 

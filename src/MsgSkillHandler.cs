@@ -8,7 +8,7 @@ public class MsgSkillHandler : MessageHandler
     {
     }
 
-    public static Message CreateMessage(Skill skill, Tile targetTile, List<Tile> availiabeTileList, BattleController battleController)
+    public static Message CreateMessage(Skill skill, Tile targetTile, List<Tile> availableTileList, BattleController battleController)
     {
         Card card = skill.owner;
         ISFSObject data = new SFSObject();
@@ -28,7 +28,7 @@ public class MsgSkillHandler : MessageHandler
             data.PutInt(MessageLabel.TILE_COL, targetTile.col);
             data.PutInt(MessageLabel.TILE_ROW, targetTile.row);
         }
-        ISFSObject skillData = ConfigHelper.GetManager<SkillManager>().PackMessageData(skill, targetTile, availiabeTileList, battleController);
+        ISFSObject skillData = ConfigHelper.GetManager<SkillManager>().PackMessageData(skill, targetTile, availableTileList, battleController);
         data.PutSFSObject(MessageLabel.SKILL_DATA, skillData);
 
         Message msg = new Message(Command.Skill, data);
