@@ -143,9 +143,9 @@ public class AISkillData
 
     public bool CanSkill()
     {
-        bool flag = state != State.None && state != State.CantSkill;
-        bool flag1 = UnityEngine.Random.Range(0f, 1f) < chance;
-        return flag && flag1;
+        bool usable = state != State.None && state != State.CantSkill;
+        bool chosen = UnityEngine.Random.Range(0f, 1f) < chance;
+        return usable && chosen;
     }
 
     //进攻目标

@@ -495,16 +495,16 @@ public class Card : MonoBehaviour
 			{
 				return;
 			}
-			float num = finalCrystalModify;
-			if (num > 0)
+			float modify = finalCrystalModify;
+			if (modify > 0)
 			{
-				atkCrystalModifyText.text = "+" + num;
-				crystalModifyText.text = "+" + num;
+				atkCrystalModifyText.text = "+" + modify;
+				crystalModifyText.text = "+" + modify;
 			}
-			else if (num < 0)
+			else if (modify < 0)
 			{
-				atkCrystalModifyText.text = num.ToString();
-				crystalModifyText.text = num.ToString();
+				atkCrystalModifyText.text = modify.ToString();
+				crystalModifyText.text = modify.ToString();
 			}
 			else
 			{

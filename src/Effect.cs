@@ -107,8 +107,8 @@ public class Effect : MonoBehaviour
                 this.negSpeed = data.speed;
                 this.negForward = (transform.position - target.transform.position).normalized;
 
-                Vector3 forward2 = (target.transform.position - transform.position).normalized;
-                negForward = Vector3.RotateTowards(negForward, forward2, Mathf.Deg2Rad * Random.Range(-60f, 60f), 0f);
+                Vector3 forward = (target.transform.position - transform.position).normalized;
+                negForward = Vector3.RotateTowards(negForward, forward, Mathf.Deg2Rad * Random.Range(-60f, 60f), 0f);
                 break;
             default:
                 this.updateDelegate = null;

@@ -47,12 +47,12 @@ public class MsgInitBattleHandler : MessageHandler
         List<CardInfo> cardInfoList = new List<CardInfo>();
         for (int i = 0; i < cardInfoIds.Length; i++)
         {
-            CardInfo tmp = new CardInfo(cardInfoIds[i]);
-            tmp.tileIndex = tileIndices[i];
-            cardInfoList.Add(tmp);
+            CardInfo cardInfo = new CardInfo(cardInfoIds[i]);
+            cardInfo.tileIndex = tileIndices[i];
+            cardInfoList.Add(cardInfo);
 
             // if imprint, add act count of witch
-            if (tmp.cardData.cardType == CardData.CardType.Imprint)
+            if (cardInfo.cardData.cardType == CardData.CardType.Imprint)
             {
                 imprintCount++;
             }
@@ -65,11 +65,11 @@ public class MsgInitBattleHandler : MessageHandler
         {
             // 0: init my player
             string witchId = msg.data.GetUtfString(MessageLabel.WITCH_ID);
-            Player.Side sideCode = (Player.Side)msg.data.GetInt(MessageLabel.SIDE_ID);
+            Player.Side side = (Player.Side)msg.data.GetInt(MessageLabel.SIDE_ID);
 
             // init player
             Hero hero;
-            if (sideCode == Player.Side.Self)
+            if (side == Player.Side.Self)
             {
                 // reverse my/opp data
                 hero = BattleUI.GetInstance().myHero;
@@ -84,7 +84,7 @@ public class MsgInitBattleHandler : MessageHandler
                 hero.SetWitch(witchId);
                 hero.hp = hero.maxHp = imprintCount;
             }
-            Player player = new Player(hero, sideCode);
+            Player player = new Player(hero, side);
             player.cardInfoList = cardInfoList;
             player.crystalOrigin = player.crystalExtra = 0;
             battleController.SetPlayer(player, hpLimit);
