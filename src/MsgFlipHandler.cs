@@ -16,10 +16,10 @@ public class MsgFlipHandler: MessageHandler {
 
 	
 	public override void  Deal(Message msg, BattleController battleController){
-		int attackerCol = msg.data.GetInt(MessageLabel.CARD_DRIVE_COL);
-		int attackerRow = msg.data.GetInt(MessageLabel.CARD_DRIVE_ROW);
+		int driveCol = msg.data.GetInt(MessageLabel.CARD_DRIVE_COL);
+		int driveRow = msg.data.GetInt(MessageLabel.CARD_DRIVE_ROW);
 
-        Card card = battleController.GetGridMap().GetCard(attackerCol, attackerRow);
+        Card card = battleController.GetGridMap().GetCard(driveCol, driveRow);
         battleController.selectedCard = card;
 		
         battleController.SetState(BattleController.State.Flip);

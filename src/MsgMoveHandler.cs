@@ -18,20 +18,20 @@ public class MsgMoveHandler: MessageHandler {
 
 	
 	public override void  Deal(Message msg, BattleController battleController){
-		int attackerCol = msg.data.GetInt(MessageLabel.CARD_DRIVE_COL);
-		int attackerRow = msg.data.GetInt(MessageLabel.CARD_DRIVE_ROW);
-		int targetCol = msg.data.GetInt(MessageLabel.TILE_ROW);
+		int driveCol = msg.data.GetInt(MessageLabel.CARD_DRIVE_COL);
+		int driveRow = msg.data.GetInt(MessageLabel.CARD_DRIVE_ROW);
+		int targetRow = msg.data.GetInt(MessageLabel.TILE_ROW);
 
-		int targetRow = msg.data.GetInt(MessageLabel.TILE_COL);
+		int targetCol = msg.data.GetInt(MessageLabel.TILE_COL);
 
 		GridMap gridMap = battleController.GetGridMap();
 
-		Card drive = gridMap.GetCard(attackerCol, attackerRow);
+		Card drive = gridMap.GetCard(driveCol, driveRow);
 		if(battleController.selectedCard != drive){
 			battleController.selectedCard = drive;
 		}
 
-		Tile targetTile = gridMap.GetTile(targetRow, targetCol);
+		Tile targetTile = gridMap.GetTile(targetCol, targetRow);
 		if(battleController.targetTile != targetTile){
 			battleController.targetTile = targetTile;
 		}
