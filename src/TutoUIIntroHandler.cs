@@ -28,7 +28,7 @@ public class TutoUIIntroHandler : TutoHandler {
     }
 
     private void ShowMyMp() {
-        TutorialTip tutoTip = TutorialTip.Create(ShowMyMp2);
+        TutorialTip tutoTip = TutorialTip.Create(ShowMyMpFromFlip);
         tutoTip.SetMask(TutorialTip.TutoMask.MyMp);
         tutoTip.SetContent(TutorialTip.Side.Right, Language.GetStr("Tutorial", "myMp"));
 
@@ -37,8 +37,8 @@ public class TutoUIIntroHandler : TutoHandler {
         tutoTip.charTipAnim.transform.position = tipPos;
     }
 
-    private void ShowMyMp2() {
-        TutorialTip tutoTip = TutorialTip.Create(ShowMyMp3);
+    private void ShowMyMpFromFlip() {
+        TutorialTip tutoTip = TutorialTip.Create(ShowMyMpEachTurn);
         tutoTip.SetMask(TutorialTip.TutoMask.MyMp);
         tutoTip.SetContent(TutorialTip.Side.Right, Language.GetStr("Tutorial", "myMp2"));
 
@@ -47,7 +47,7 @@ public class TutoUIIntroHandler : TutoHandler {
         tutoTip.charTipAnim.transform.position = tipPos;
     }
 
-    private void ShowMyMp3() {
+    private void ShowMyMpEachTurn() {
         TutorialTip tutoTip = TutorialTip.Create(ShowMyAp);
         tutoTip.SetMask(TutorialTip.TutoMask.MyMp);
         tutoTip.SetContent(TutorialTip.Side.Right, Language.GetStr("Tutorial", "myMp3"));
@@ -60,7 +60,7 @@ public class TutoUIIntroHandler : TutoHandler {
     private void ShowMyAp() {
         BattleCanvas.GetInstance().battleUI.fireBallContainer.Display(true);
 
-        TutorialTip tutoTip = TutorialTip.Create(ShowMyAp2);
+        TutorialTip tutoTip = TutorialTip.Create(ShowMyApUsedUp);
         tutoTip.SetMask(TutorialTip.TutoMask.MyAp);
         tutoTip.SetContent(TutorialTip.Side.Left, Language.GetStr("Tutorial", "myAp"));
 
@@ -69,7 +69,7 @@ public class TutoUIIntroHandler : TutoHandler {
         tutoTip.charTipAnim.transform.position = tipPos;
     }
 
-    private void ShowMyAp2() {
+    private void ShowMyApUsedUp() {
         BattleCanvas.GetInstance().battleUI.fireBallContainer.Display(true);
 
         TutorialTip tutoTip = TutorialTip.Create(ShowGrid);
@@ -84,7 +84,7 @@ public class TutoUIIntroHandler : TutoHandler {
     private void ShowGrid() {
         BattleCanvas.GetInstance().battleUI.fireBallContainer.Display(false);
 
-        TutorialTip tutoTip = TutorialTip.Create(ShowGrid2);
+        TutorialTip tutoTip = TutorialTip.Create(ShowGridFlip);
         tutoTip.SetMask(TutorialTip.TutoMask.Grid);
         tutoTip.SetContent(TutorialTip.Side.Bottom, Language.GetStr("Tutorial", "grid"));
 
@@ -92,7 +92,7 @@ public class TutoUIIntroHandler : TutoHandler {
         tutoTip.charTipAnim.transform.position = tipPos;
     }
 
-    private void ShowGrid2() {
+    private void ShowGridFlip() {
         TutorialTip tutoTip = TutorialTip.Create(StartFlip);
         tutoTip.SetMask(TutorialTip.TutoMask.Grid);
         tutoTip.SetContent(TutorialTip.Side.Bottom, Language.GetStr("Tutorial", "grid2"));
