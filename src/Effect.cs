@@ -538,9 +538,9 @@ public class GameBattleHandler : GameHandler
     private void OnPauseClick()
     {
         paused = true;
-        AlertPanel.Show(Language.GetStr("Battle", "quitAlert"), 3u, evt=>{
+        AlertPanel.Show(Language.GetStr("Battle", "quitAlert"), AlertPanel.YES | AlertPanel.NO, evt=>{
             paused = false;
-            if (evt.detail == 1)
+            if (evt.detail == AlertPanel.YES)
             {
                 gameController.SetState(GameController.State.MainUI);
             }
