@@ -72,7 +72,7 @@ public class BattleAPFireBallContainer : MonoBehaviour {
                     ps = stopList[0];
                     stopList.RemoveAt(0);
                 } else {
-                    ps = (Instantiate(ballPrefab) as GameObject).GetComponent<ParticleSystem>();
+                    ps = Instantiate(ballPrefab).GetComponent<ParticleSystem>();
                 }
                 PopUpManager.AddToCanvas(ps.gameObject, transform);
                 ps.Play();

@@ -17,7 +17,7 @@ public class BattleInput
 
     public void UpdateInput()
     {
-        position = (Vector2)Input.mousePosition;
+        position = Input.mousePosition;
     }
 
     public static bool GetMouseDown()
