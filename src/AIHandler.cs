@@ -27,8 +27,7 @@ public class AISkillChecker {
 		if(skill.NeedSelectCrystal()) {
 			var max = Mathf.Min(player.crystal, 9);
 
-			var ranCrystal = Random.Range(1, max + 1);
-			skill.crystal = ranCrystal;
+			skill.crystal = Random.Range(1, max + 1);
 		}
 		if(player.crystal < skill.crystal) {
 			data.skillData.state = AISkillData.State.CantSkill;

@@ -65,7 +65,6 @@ public class BuffGenData : ConfigData {
 
 			arr[i] = value;
 		}
-		string result = StringUtil.Join(arr, "|");
-		return result;
+		return StringUtil.Join(arr, "|");
 	}
 }

@@ -23,8 +23,7 @@ public class MsgInitBattleHandler : MessageHandler
         data.PutIntArray(MessageLabel.TILE_INDEX, tileIndices);
         data.PutUtfStringArray(MessageLabel.CARDINFO_ID, cardInfoIds);
         data.PutInt(MessageLabel.HP_LIMIT, hpLimit);
-        Message msg = new Message(Command.InitBattle, data);
-        return msg;
+        return new Message(Command.InitBattle, data);
     }
 
     public static Message CreateNeutralCardMessage(int[] tileIndices, string[] cardInfoIds)
@@ -34,8 +33,7 @@ public class MsgInitBattleHandler : MessageHandler
         data.PutIntArray(MessageLabel.TILE_INDEX, tileIndices);
         data.PutUtfStringArray(MessageLabel.CARDINFO_ID, cardInfoIds);
 
-        Message msg = new Message(Command.InitBattle, data);
-        return msg;
+        return new Message(Command.InitBattle, data);
     }
 
     public override void Deal(Message msg, BattleController battleController)
