@@ -101,14 +101,14 @@ public class Effect : MonoBehaviour
             case EffectData.EffectType.LineMove:
                 this.updateDelegate = LineMove;
                 break;
-            case EffectData.EffectType.MissleMove:
-                this.updateDelegate = MissleMove;
+            case EffectData.EffectType.MissileMove:
+                this.updateDelegate = MissileMove;
                 this.speed = this.speedAcc == 0f ? this.maxSpeed : 0f;
                 this.negSpeed = data.speed;
                 this.negForward = (transform.position - target.transform.position).normalized;
 
-                Vector3 forward2 = (target.transform.position - transform.position).normalized;
-                negForward = Vector3.RotateTowards(negForward, forward2, Mathf.Deg2Rad * Random.Range(-60f, 60f), 0f);
+                Vector3 forward = (target.transform.position - transform.position).normalized;
+                negForward = Vector3.RotateTowards(negForward, forward, Mathf.Deg2Rad * Random.Range(-60f, 60f), 0f);
                 break;
             default:
                 this.updateDelegate = null;
@@ -156,7 +156,7 @@ public class Effect : MonoBehaviour
         }
     }
 
-    private void MissleMove()
+    private void MissileMove()
     {
         Vector3 dir = (this.target.transform.position - transform.position).normalized;
         this.negSpeed = Mathf.MoveTowards(this.negSpeed, 0, speedAcc * GameTime.deltaTime);
@@ -234,7 +234,7 @@ public class Effect : MonoBehaviour
                 effect.target = null;
                 break;
             case EffectData.EffectType.LineMove:
-            case EffectData.EffectType.MissleMove:
+            case EffectData.EffectType.MissileMove:
                 effect.transform.position = originTrans.position;
                 effect.target = targetTrans;
                 effect.targetCard = targetTrans.GetComponent<Card>();
@@ -280,7 +280,7 @@ public class EffectData : ConfigData
     {
         NotMove,
         LineMove,
-        MissleMove,
+        MissileMove,
     }
     public enum EndHit
     {
@@ -336,7 +336,7 @@ public class EffectData : ConfigData
 
     public bool IsProgress()
     {
-        return effectType == EffectType.MissleMove || effectType == EffectType.LineMove;
+        return effectType == EffectType.MissileMove || effectType == EffectType.LineMove;
     }
 }
 
@@ -538,9 +538,9 @@ public class GameBattleHandler : GameHandler
     private void OnPauseClick()
     {
         paused = true;
-        AlertPanel.Show(Language.GetStr("Battle", "quitAlert"), 3u, evt=>{
+        AlertPanel.Show(Language.GetStr("Battle", "quitAlert"), AlertPanel.YES | AlertPanel.NO, evt=>{
             paused = false;
-            if (evt.detail == 1)
+            if (evt.detail == AlertPanel.YES)
             {
                 gameController.SetState(GameController.State.MainUI);
             }
