@@ -9,7 +9,7 @@ public class BagPanel : View {
 		navTab.SetTitles (new string[]{ Language.GetStr ("JewelPanel", "tabLabel"), Language.GetStr ("FragmentPanel", "tabLabel") });
 	}
 
-	public void SetNavTabVisiable(bool value) {
+	public void SetNavTabVisible(bool value) {
 		navTab.transform.localScale = value ? Vector3.one : Vector3.zero;
 	}
 

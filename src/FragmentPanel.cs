@@ -46,7 +46,7 @@ public class FragmentInfo : MonoBehaviour {
 	}
 
 	public void OnComposeClick() {
-		fragmentView.AttampCompose (item);
+		fragmentView.AttemptCompose (item);
 	}
 }
 
@@ -113,7 +113,7 @@ public class FragmentView : View {
 		}
 	}
 
-	public void AttampCompose(Item item) {
+	public void AttemptCompose(Item item) {
 		CardData cardData = item.GetFragmentData ().cardData;
 		int needNum = Session.itemManager.GetComposeFragmentNeed ();
 		int haveNum = item.num;
@@ -129,7 +129,7 @@ public class FragmentView : View {
 		newCardAnim.Play ("CardCompose", 0, 0);
 		composePS.Play ();
 		cardShowPS.Stop ();
-		bagPanel.SetNavTabVisiable (false);
+		bagPanel.SetNavTabVisible (false);
 		ItemRequest.Compose (item.id).ResultEvent.AddListener (delegate(bool success, LitJson.JsonData json) {
 			if(success) {
 				int coin = JsonUtil.ToInt(json,"coin");
@@ -152,7 +152,7 @@ public class FragmentView : View {
 
 	public void CloseCardComposePanel() {
 		newCardAnim.gameObject.SetActive (false);
-		bagPanel.SetNavTabVisiable (true);
+		bagPanel.SetNavTabVisible (true);
 	}
 
 	private int GetItemListCount() {
