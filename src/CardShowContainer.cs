@@ -50,7 +50,7 @@ public class CardShowContainer : MonoBehaviour {
         itemHiddenList.Add(item);
     }
 
-    public bool AttempShow(CardInfo cardInfo)
+    public bool AttemptShow(CardInfo cardInfo)
     {
         if(itemHiddenList.Count > 0)
         {

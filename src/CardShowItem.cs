@@ -9,7 +9,7 @@ public class CardShowItem : MonoBehaviour {
 
 
 
-    bool isHidding;
+    bool isHiding;
 
     public void Show()
     {
@@ -18,20 +18,20 @@ public class CardShowItem : MonoBehaviour {
 
     public void OnStartHide()
     {
-        isHidding = true;
+        isHiding = true;
         Effect.Create("CardBigFall", transform.position);
     }
 
     public void OnHidden()
     {
-        isHidding = false;
+        isHiding = false;
         container.OnItemHidden(this);
         Effect.Create("CardBigShowHitVortex", transform.position);
     }
 
     void FixedUpdate()
     {
-        if (isHidding)
+        if (isHiding)
         {
             RectTransform rectTrans = transform as RectTransform;
             rectTrans.anchoredPosition = Vector2.Lerp(rectTrans.anchoredPosition, Vector2.zero, GameTime.deltaTime * 10);

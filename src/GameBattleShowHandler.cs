@@ -75,7 +75,7 @@ public class GameBattleShowHandler : GameHandler
     void ShowCardBig() {
         if (cardIndex < cardInfoList.Count) {
             if (GameTime.time - lastCardShowTime > cardInfoShowIntervalCurrent) {
-                if (battleUI.cardShowContainer.AttempShow(cardInfoList[cardIndex])) {
+                if (battleUI.cardShowContainer.AttemptShow(cardInfoList[cardIndex])) {
                     lastCardShowTime = GameTime.time;
                     cardInfoShowIntervalCurrent -= 0.02f;
                     cardInfoShowIntervalCurrent = Mathf.Max(cardInfoShowIntervalCurrent, 0.1f);
