@@ -59,14 +59,14 @@ public class ChestOpenPanel : Panel
 
     void ShowComplete()
     {
-        ChectItemShow();
+        CheckItemShow();
     }
 
     public void SetDataList(List<RewardData> list)
     {
         this.list = list;
         listView.Reload();
-        ChectItemShow();
+        CheckItemShow();
     }
 
     private void SetData(int index)
@@ -102,7 +102,7 @@ public class ChestOpenPanel : Panel
         state = State.ItemShow;
     }
 
-    void ChectItemShow()
+    void CheckItemShow()
     {
 
         if (IsShown() && list != null)

@@ -32,14 +32,14 @@ public class GameBattleOverHandler : GameHandler
     private void OnResultPanelClose() {
         battleResultPanel.WillClose.RemoveListener(OnResultPanelClose);
         if (battleResultPanel.chestOpenPanel != null) {
-            battleResultPanel.chestOpenPanel.Closed.AddListener(OnChectOpenPanelClose);
+            battleResultPanel.chestOpenPanel.Closed.AddListener(OnChestOpenPanelClose);
             battleResultPanel = null;
         } else {
-            OnChectOpenPanelClose();
+            OnChestOpenPanelClose();
         }
     }
 
-    private void OnChectOpenPanelClose() {
+    private void OnChestOpenPanelClose() {
         gameController.SetState(GameController.State.MainUI);
     }
 
