@@ -12,7 +12,7 @@ public class BuyCoinPanel : Panel
     {
         Closed.AddListener(CloseComplete);
         listView.getItemCountDelegate = getItemCountDelegate;
-        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegatel;
+        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegate;
     }
 
     public override void Show()
@@ -38,7 +38,7 @@ public class BuyCoinPanel : Panel
         return list.Count;
     }
 
-    ItemRenderer itemRendererForPositionDelegatel(int position)
+    ItemRenderer itemRendererForPositionDelegate(int position)
     {
         BuyCoinItemRenderer item = listView.CreateItemRenderer(string.Empty) as BuyCoinItemRenderer;
         item.data = list[position];

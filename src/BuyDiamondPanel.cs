@@ -12,7 +12,7 @@ public class BuyDiamondPanel : Panel
     {
         Closed.AddListener(CloseComplete);
         listView.getItemCountDelegate = getItemCountDelegate;
-        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegatel;
+        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegate;
     }
 
     public override void Show()
@@ -38,7 +38,7 @@ public class BuyDiamondPanel : Panel
         return list.Count;
     }
 
-    ItemRenderer itemRendererForPositionDelegatel(int position)
+    ItemRenderer itemRendererForPositionDelegate(int position)
     {
         BuyDiamondItemRenderer item = listView.CreateItemRenderer(string.Empty) as BuyDiamondItemRenderer;
         item.data = list[position];

@@ -15,7 +15,7 @@ public class BuyJewelView : View
     {
         base.Awake();
         listView.getItemCountDelegate = getItemCountDelegate;
-        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegatel;
+        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegate;
     }
 
     protected override void OnWillShow()
@@ -86,7 +86,7 @@ public class BuyJewelView : View
         return list.Count;
     }
 
-    ItemRenderer itemRendererForPositionDelegatel(int position)
+    ItemRenderer itemRendererForPositionDelegate(int position)
     {
         BuyJewelItemRenderer item = listView.CreateItemRenderer(string.Empty) as BuyJewelItemRenderer;
         item.data = list[position];

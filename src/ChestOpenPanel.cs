@@ -46,7 +46,7 @@ public class ChestOpenPanel : Panel
         Shown.AddListener(ShowComplete);
         Closed.AddListener(CloseComplete);
         listView.getItemCountDelegate = getItemCountDelegate;
-        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegatel;
+        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegate;
     }
 
     public override void Show()
@@ -166,7 +166,7 @@ public class ChestOpenPanel : Panel
         return list.Count;
     }
 
-    ItemRenderer itemRendererForPositionDelegatel(int position)
+    ItemRenderer itemRendererForPositionDelegate(int position)
     {
         ChestItemRenderer item = listView.CreateItemRenderer(string.Empty) as ChestItemRenderer;
         item.data = list[position];
