@@ -11,7 +11,7 @@ public class GameSplashHandler : GameHandler
     public enum State {
         None,
         Login,
-        Loged,
+        LoggedIn,
         Done,
     }
 
@@ -46,7 +46,7 @@ public class GameSplashHandler : GameHandler
                 Login();
             }
             if (splashPanel.MoveProgress(targetProgress)) {
-                if (state == State.Loged) {
+                if (state == State.LoggedIn) {
                     state = State.Done;
                     splashPanel.Close();
                 }
@@ -71,7 +71,7 @@ public class GameSplashHandler : GameHandler
             jewelManager.InitInlay();
             jewelManager.ParseBuyJson(json["jewel"]);
             Session.SaveLoginUserId();
-            state = State.Loged;
+            state = State.LoggedIn;
             targetProgress = 1;
             if (GameConfig.skipSplashScreen) {
                 gameController.SetState(GameController.State.MainUI);
