@@ -68,7 +68,7 @@ public class PopUpManager : MonoBehaviour
         if (trans != null)
         {
             Vector3 oldPos = trans.localPosition;
-            Vector3 oldScale = trans.sizeDelta;
+            Vector3 oldSize = trans.sizeDelta;
             // With no parent given, the first MainCanvas found in the scene is used, so one must
             // exist.
             if (parent == null)
@@ -90,7 +90,7 @@ public class PopUpManager : MonoBehaviour
 
             gameObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             trans.localPosition = oldPos;
-            trans.sizeDelta = oldScale;
+            trans.sizeDelta = oldSize;
             trans.localEulerAngles = Vector3.zero;
         }
         else
