@@ -78,8 +78,7 @@ public class CardBig : MonoBehaviour
 		}
 
 		m_CardInfo = cardInfo;
-		CardData data = cardInfo.cardData;
-		Init(data);
+		Init(cardInfo.cardData);
 	}
 
 	/// <summary>

@@ -130,7 +130,7 @@ public class ChestOpenPanel : Panel
                 ExpRewardData expRewardData = currentData as ExpRewardData;
                 if (expRewardData.IsLevelUp())
                 {
-                    LevelUpPanel levelUpPanel = LevelUpPanel.Create(expRewardData.GetOldLevel(), expRewardData.GetNewLevel(), delegate ()
+                    LevelUpPanel.Create(expRewardData.GetOldLevel(), expRewardData.GetNewLevel(), delegate ()
                         {
                             SetData(index + 1);
                         });

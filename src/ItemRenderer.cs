@@ -11,7 +11,6 @@ public class ItemRenderer : DGUI
 
     public T GetData<T>()
     {
-        T data = (T)this.data;
-        return data;
+        return (T)data;
     }
 }

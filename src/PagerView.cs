@@ -43,7 +43,7 @@ public class PagerView : MonoBehaviour {
     {
         // Page count is total divided by page size, rounded up, with a minimum of 1: total 23 with
         // 10 per page gives 3, total 0 gives 1, and page 5 is clamped to 3.
-        int PageCount = Mathf.Max(Mathf.CeilToInt((float)total / (float)numPerPage), 1);
+        int PageCount = Mathf.Max(Mathf.CeilToInt((float)total / numPerPage), 1);
         m_CurrentPage = Mathf.Clamp(page, 1, PageCount);
         pageTxt.text = string.Empty + m_CurrentPage + " / " + PageCount;
         leftBtn.interactable = m_CurrentPage == 1 ? false : true;
