@@ -118,11 +118,11 @@ public class FragmentView : View {
 		int needNum = Session.itemManager.GetComposeFragmentNeed ();
 		int haveNum = item.num;
 		if (haveNum < needNum) {
-			AlertPanel.Show (Language.GetStr ("FragmentPanel", "notEnough"), 4u, null);
+			AlertPanel.Show (Language.GetStr ("FragmentPanel", "notEnough"), AlertPanel.OK, null);
 			return;
 		}
 		if (Session.myUserData.coin < Session.itemManager.GetComposePrice ()) {
-			AlertPanel.Show ("not enough coins", 4u, null);
+			AlertPanel.Show ("not enough coins", AlertPanel.OK, null);
 			return;
 		}
 		newCardAnim.gameObject.SetActive (true);
