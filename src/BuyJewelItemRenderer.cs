@@ -32,7 +32,7 @@ public class BuyJewelItemRenderer : ItemRenderer
                 nameTxt.text = shopData.GetName();
                 JewelManager jewelManager = ConfigHelper.GetManager<JewelManager>();
                 int count = jewelManager.GetBuyCount(shopData);
-                count = 5 - (count % 5);
+                count = JewelManager.GOOD_INTERVAL - (count % JewelManager.GOOD_INTERVAL);
                 string descStr = descFirstLine = shopData.GetDesc().Replace("%NUM%", count.ToString());
                 float freeTime = jewelManager.GetNextFreeTime();
                 if (jewelManager.HasFree(shopData) && freeTime <= 0)
@@ -75,7 +75,7 @@ public class BuyJewelItemRenderer : ItemRenderer
         JewelManager jewelManager = ConfigHelper.GetManager<JewelManager>();
         float freeTime = jewelManager.GetNextFreeTime();
         int count = jewelManager.GetBuyCount(shopData);
-        count = 5 - (count % 5);
+        count = JewelManager.GOOD_INTERVAL - (count % JewelManager.GOOD_INTERVAL);
         string descStr = descFirstLine;
         if (freeTime > 0)
         {
