@@ -9,7 +9,7 @@ public class CoinRewardData :RewardData
         current = origin = Session.myUserData.coin;
         target = num;
 
-        step = Mathf.CeilToInt((target - origin) / 6f);
+        step = Mathf.CeilToInt((target - origin) / (float)DIVIDE);
         step = Mathf.Max(step, 1);
         
     }

@@ -11,7 +11,7 @@ public class ExpRewardData : RewardData
         current = origin = Session.myUserData.exp;
         target = num;
 
-        step = Mathf.CeilToInt((target - origin) / 6f);
+        step = Mathf.CeilToInt((target - origin) / (float)DIVIDE);
         step = Mathf.Max(step, 1);
     }
 

@@ -18,7 +18,7 @@ public class FragmentRewardData : RewardData
         Item existItem = Session.itemManager.GetItem(Item.ItemType.Fragment, item.itemId);
         current = origin = existItem != null ? existItem.num : 0;
         target = num;
-        step = Mathf.CeilToInt((target - origin) / 6f);
+        step = Mathf.CeilToInt((target - origin) / (float)DIVIDE);
         step = Mathf.Max(step, 1);
     }
 
