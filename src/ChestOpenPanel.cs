@@ -46,7 +46,7 @@ public class ChestOpenPanel : Panel
         Shown.AddListener(ShowComplete);
         Closed.AddListener(CloseComplete);
         listView.getItemCountDelegate = getItemCountDelegate;
-        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegatel;
+        listView.itemRendererForPositionDelegate = itemRendererForPositionDelegate;
     }
 
     public override void Show()
@@ -59,14 +59,14 @@ public class ChestOpenPanel : Panel
 
     void ShowComplete()
     {
-        ChectItemShow();
+        CheckItemShow();
     }
 
     public void SetDataList(List<RewardData> list)
     {
         this.list = list;
         listView.Reload();
-        ChectItemShow();
+        CheckItemShow();
     }
 
     private void SetData(int index)
@@ -102,7 +102,7 @@ public class ChestOpenPanel : Panel
         state = State.ItemShow;
     }
 
-    void ChectItemShow()
+    void CheckItemShow()
     {
 
         if (IsShown() && list != null)
@@ -130,7 +130,7 @@ public class ChestOpenPanel : Panel
                 ExpRewardData expRewardData = currentData as ExpRewardData;
                 if (expRewardData.IsLevelUp())
                 {
-                    LevelUpPanel levelUpPanel = LevelUpPanel.Create(expRewardData.GetOldLevel(), expRewardData.GetNewLevel(), delegate ()
+                    LevelUpPanel.Create(expRewardData.GetOldLevel(), expRewardData.GetNewLevel(), delegate ()
                         {
                             SetData(index + 1);
                         });
@@ -166,7 +166,7 @@ public class ChestOpenPanel : Panel
         return list.Count;
     }
 
-    ItemRenderer itemRendererForPositionDelegatel(int position)
+    ItemRenderer itemRendererForPositionDelegate(int position)
     {
         ChestItemRenderer item = listView.CreateItemRenderer(string.Empty) as ChestItemRenderer;
         item.data = list[position];

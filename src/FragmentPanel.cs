@@ -46,7 +46,7 @@ public class FragmentInfo : MonoBehaviour {
 	}
 
 	public void OnComposeClick() {
-		fragmentView.AttampCompose (item);
+		fragmentView.AttemptCompose (item);
 	}
 }
 
@@ -113,23 +113,23 @@ public class FragmentView : View {
 		}
 	}
 
-	public void AttampCompose(Item item) {
+	public void AttemptCompose(Item item) {
 		CardData cardData = item.GetFragmentData ().cardData;
 		int needNum = Session.itemManager.GetComposeFragmentNeed ();
 		int haveNum = item.num;
 		if (haveNum < needNum) {
-			AlertPanel.Show (Language.GetStr ("FragmentPanel", "notEnough"), 4u, null);
+			AlertPanel.Show (Language.GetStr ("FragmentPanel", "notEnough"), AlertPanel.OK, null);
 			return;
 		}
 		if (Session.myUserData.coin < Session.itemManager.GetComposePrice ()) {
-			AlertPanel.Show ("not enough coins", 4u, null);
+			AlertPanel.Show ("not enough coins", AlertPanel.OK, null);
 			return;
 		}
 		newCardAnim.gameObject.SetActive (true);
 		newCardAnim.Play ("CardCompose", 0, 0);
 		composePS.Play ();
 		cardShowPS.Stop ();
-		bagPanel.SetNavTabVisiable (false);
+		bagPanel.SetNavTabVisible (false);
 		ItemRequest.Compose (item.id).ResultEvent.AddListener (delegate(bool success, LitJson.JsonData json) {
 			if(success) {
 				int coin = JsonUtil.ToInt(json,"coin");
@@ -152,7 +152,7 @@ public class FragmentView : View {
 
 	public void CloseCardComposePanel() {
 		newCardAnim.gameObject.SetActive (false);
-		bagPanel.SetNavTabVisiable (true);
+		bagPanel.SetNavTabVisible (true);
 	}
 
 	private int GetItemListCount() {
